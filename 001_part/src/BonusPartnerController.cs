@@ -173,7 +173,7 @@ public class BonusPartnerController : UIController {
 	private void OnPopUpCallBack(PopUpResponse pType)
 	{
 		print(pType.ToString());
-		if (pType == PopUpResponse.YES)
+		if (pType == PopUpResponse.PopUp_Yes)
 		{
 			Application.OpenURL( openingURL);
 		}

@@ -278,12 +278,11 @@ public class CarSelectionController : UIController
         garage02.sharedMaterial.SetTexture("_LightMap", null);
         grassRoad.sharedMaterial.SetTexture("_LightMap", null);
 
-        // All cars are re-activated, but only the current car's material texture is cleared on
-        // each pass.
+        // All cars are re-activated and each car's material texture is cleared.
         for (int i = 0; i < _cars.Length; i++)
         {
             _cars[i].active = true;
-            Renderer car = _cars[_currentIndex].renderer;
+            Renderer car = _cars[i].renderer;
             car.material.mainTexture = null;
         }
     }
@@ -656,7 +655,7 @@ public class CarSelectionController : UIController
     {
         print(pType.ToString());
         PlayerPrefs.SetInt(CONST.KEY_SHOW_TUTORIAL, 0);
-        if (pType == PopUpResponse.YES)
+        if (pType == PopUpResponse.PopUp_Yes)
         {
             StartCoroutine(LoadLevelByName(CONST.TUTORIAL));
         }
@@ -687,7 +686,7 @@ public class CarSelectionController : UIController
     private void OnPopUpDMCCShop(PopUpResponse pType)
     {
         print(pType.ToString());
-        if (pType == PopUpResponse.YES)
+        if (pType == PopUpResponse.PopUp_Yes)
         {
             PlayerPrefs.SetInt(CONST.KEY_BUNDEL_ID, GetBundleIndex(_currentIndex));
             StartCoroutine(LoadLevelByName(CONST.DMC_SHOP));

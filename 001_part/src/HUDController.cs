@@ -149,7 +149,7 @@ public class HUDController : MonoBehaviour, DMC1UIManager
 		{
 			uiParentGO = Instantiate(Resources.Load("Prefabs/UI/"+ IPAD_PREFAB)) as GameObject;
 		}
-		else if(CONST.GAME_UI == UIType.ANDROID_1080P)
+		else if(CONST.GAME_UI == UIType.ANDROID)
 		{
 			uiParentGO = Instantiate(Resources.Load("Prefabs/UINew/"+ ANDROID_PREFAB)) as GameObject;
 		}

@@ -661,7 +661,7 @@ public class LeaderBoardController : UIController
     void OnLocalScore(PopUpResponse pType)
     {
         print(pType.ToString());
-        if (pType == PopUpResponse.YES)
+        if (pType == PopUpResponse.PopUp_Yes)
         {
             PlayerPrefs.SetInt(CONST.KEY_LEADER_BOARD_TYPE, 1);
             PopulateLoaclData();

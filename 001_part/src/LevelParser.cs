@@ -20,9 +20,9 @@ public class LevelParser : MonoBehaviour
 			
 				// Retina iPad, iPhone 5 and Retina iPhone keep the "dynamic" branch; every other
 				// device class destroys it before parsing, so its markers are never seen.
-				if (CONST.DEVICE_CLASS == DeviceClass.DISPLAY_IPAD_RETINA_AND_IPHONE5 || CONST.DEVICE_CLASS == DeviceClass.DISPLAY_IPHONE_RETINA) {
+				if (CONST.DEVICE_CLASS == DeviceClass.FastDevice || CONST.DEVICE_CLASS == DeviceClass.MediumDevice) {
 						RemoveDynamic (root, false);
-				} else if (CONST.DEVICE_CLASS == DeviceClass.DISPLAY_IPAD) {
+				} else if (CONST.DEVICE_CLASS == DeviceClass.SlowDevice) {
 						RemoveDynamic (root, true);
 				} else {
 						RemoveDynamic (root, true);

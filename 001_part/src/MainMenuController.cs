@@ -47,7 +47,7 @@ public class MainMenuController : UIController {
 			uiParentGO =  Instantiate(Resources.Load("Prefabs/UI/"+RETINA_PREFAB)) as GameObject;
 		}else if(CONST.GAME_UI == UIType.IPAD_UI){
 			uiParentGO =  Instantiate(Resources.Load("Prefabs/UI/"+IPAD_PREFAB)) as GameObject;
-		}else if(CONST.GAME_UI == UIType.ANSROID_UI){
+		}else if(CONST.GAME_UI == UIType.ANDROID){
 			uiParentGO =  Instantiate(Resources.Load("Prefabs/UINew/"+ANDROID_PREFAB)) as GameObject;
 		}else{
 			uiParentGO =  Instantiate(Resources.Load("Prefabs/UI/"+OTHERS_PREFAB)) as GameObject;
@@ -234,7 +234,7 @@ public class MainMenuController : UIController {
     private void OnDownLoadDmc2(){
     	PlaySoundById(UISound.SELECT_SOUND);
 		// Any target market other than the Google market falls through to the Amazon link.
-		if (CONST.TARGET_MARKET == CONST.AndroidMarket.GOOGLE_MARKET)//android
+		if (CONST.TARGET_MARKET == CONST.AndroidMarket.GooglePlay)//android
 			Application.OpenURL(CONST.DMC2_GOOGLE_URL);
 		else//amazon
 			Application.OpenURL(CONST.DMC2_AMAZON_URL);
@@ -261,11 +261,11 @@ public class MainMenuController : UIController {
             {
 				//flip every 2nd time
 				if(counter % 2 == 0){
-					UpdateFading(imageCanvus1, FadeMode.FadeOut); 
-		        	UpdateFading(imageCanvus2, FadeMode.FadeIn); 
+					UpdateFading(imageCanvus1, FadeDirection.FadeOut); 
+		        	UpdateFading(imageCanvus2, FadeDirection.FadeIn); 
 				}else{
-					UpdateFading(imageCanvus1, FadeMode.FadeIn); 
-		        	UpdateFading(imageCanvus2, FadeMode.FadeOut); 
+					UpdateFading(imageCanvus1, FadeDirection.FadeIn); 
+		        	UpdateFading(imageCanvus2, FadeDirection.FadeOut); 
 				}
 				
             } else {
@@ -292,8 +292,8 @@ public class MainMenuController : UIController {
 		
 	}
 	
-	private void UpdateFading(UIButton canvus, FadeMode fadeDir) {
-	  	if (fadeDir == FadeMode.FadeOut) {
+	private void UpdateFading(UIButton canvus, FadeDirection fadeDir) {
+	  	if (fadeDir == FadeDirection.FadeOut) {
 	    	// alpha runs from 1 down to 0 as timeLeft drains. With fadeDuration 1.0 and timeLeft
 	    	// 0.25, the fading-out image gets 0.25 and the fading-in image gets 0.75. Clamp01
 	    	// keeps the last frame's overshoot below zero within range.
@@ -319,7 +319,7 @@ public class MainMenuController : UIController {
   	private void OnPopUpCallBack(PopUpResponse pType){
   		print(pType.ToString());
   		// Any response other than YES leaves the app in place.
-  		if(pType == PopUpResponse.YES)
+  		if(pType == PopUpResponse.PopUp_Yes)
   			Application.OpenURL(openingURL);
   	}
   	#endregion

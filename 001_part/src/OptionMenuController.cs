@@ -88,7 +88,7 @@ public class OptionMenuController : UIController
 			uiParentGO = Instantiate(Resources.Load("Prefabs/UI/"+RETINA_PREFAB)) as GameObject;
 		}else if(CONST.GAME_UI == UIType.IPAD_UI){
 			uiParentGO = Instantiate(Resources.Load("Prefabs/UI/"+IPAD_PREFAB)) as GameObject;
-		}else if(CONST.GAME_UI == UIType.ANDROID_UI){
+		}else if(CONST.GAME_UI == UIType.ANDROID){
 			uiParentGO = Instantiate(Resources.Load("Prefabs/UINew/"+ANDROID_PREFAB)) as GameObject;
 		}else {
 			uiParentGO = Instantiate(Resources.Load("Prefabs/UINew/"+OTHERS_PREFAB)) as GameObject;

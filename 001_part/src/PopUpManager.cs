@@ -200,7 +200,7 @@ public class PopUpManager : UIController
 	//#### Events ####
 	
 	private void OnDone() {
-		if(currentType == PopUpType.PopUp_Type_None){
+		if(currentType == PopUpType.PopUp_Type_Info){
 			PlaySoundById(UISound.POPUP_CLOSE);
 			
 			Debug.Log("OnDone");

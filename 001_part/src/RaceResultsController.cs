@@ -434,7 +434,7 @@ public class RaceResultsController : UIController {
 				if(CanUnlockBonusCar())
 				{
 					PlayerPrefs.SetInt(CONST.KEY_SHOW_CONGRATS+_diffLevel, 1);
-					_unlockManager.UnlockItem(UnlockKey.UPGRADE_CAR6, _diffLevel);
+					_unlockManager.UnlockItem(UnlockKey.Unlock_Car7, _diffLevel);
 					PopUpManager.GetInstance().ShowInfoPopUp(PopUpBodyText.UnlockedBonusCar,gameObject, "OnPopUpDoneForGameEnd", PopUpTitleId.PopUp_Title_Unlocked);
 				}
 				else
@@ -519,7 +519,7 @@ public class RaceResultsController : UIController {
 			PlayerPrefs.GetInt(CONST.TRACK3+_diffLevel+"_1", 0) == 1 &&
 			PlayerPrefs.GetInt(CONST.TRACK4+_diffLevel+"_1", 0) == 1 &&
 			PlayerPrefs.GetInt(CONST.TRACK5+_diffLevel+"_1", 0) == 1 &&
-			_unlockManager.IsLocked(UnlockKey.UPGRADE_CAR6, _diffLevel))
+			_unlockManager.IsLocked(UnlockKey.Unlock_Car7, _diffLevel))
 		{
 		
 			return true;
@@ -537,8 +537,8 @@ public class RaceResultsController : UIController {
 		
 		//Check if lite version game is over
 		if(PlayerPrefs.GetInt(CONST.TRACK1+_diffLevel+"_1", 0) == 1 &&
-			!_unlockManager.IsLocked(UnlockKey.UPGRADE_CAR1, _diffLevel) &&
-			_unlockManager.IsLocked(UnlockKey.UPGRADE_CAR2, _diffLevel) && !CONST.IS_FULL_VERSION)
+			!_unlockManager.IsLocked(UnlockKey.Unlock_Car2, _diffLevel) &&
+			_unlockManager.IsLocked(UnlockKey.Unlock_Car3, _diffLevel) && !CONST.IS_FULL_VERSION)
 		{
 			
 			return true;
@@ -557,42 +557,42 @@ public class RaceResultsController : UIController {
 		bool unlockedFlag = false;
 		
 		if(_trackName == CONST.TRACK1
-			&& _unlockManager.IsLocked(UnlockKey.UPGRADE_CAR1,_diffLevel))
+			&& _unlockManager.IsLocked(UnlockKey.Unlock_Car2,_diffLevel))
 		{
 			unlockedFlag = true;
-			_unlockManager.UnlockItem(UnlockKey.UPGRADE_CAR1, _diffLevel);
+			_unlockManager.UnlockItem(UnlockKey.Unlock_Car2, _diffLevel);
 			PlayerPrefs.SetInt(CONST.TRACK1+_diffLevel+"_1", 1);
 		}
 		
 		if(_trackName == CONST.TRACK2
-			&& _unlockManager.IsLocked(UnlockKey.UPGRADE_CAR2, _diffLevel))
+			&& _unlockManager.IsLocked(UnlockKey.Unlock_Car3, _diffLevel))
 		{
 			unlockedFlag = true;
-			_unlockManager.UnlockItem(UnlockKey.UPGRADE_CAR2, _diffLevel);
+			_unlockManager.UnlockItem(UnlockKey.Unlock_Car3, _diffLevel);
 			PlayerPrefs.SetInt(CONST.TRACK2+_diffLevel+"_1", 1);
 		}
 		
 		if(CONST.IS_FULL_VERSION && (_trackName == CONST.TRACK3) 
-			&& _unlockManager.IsLocked(UnlockKey.UPGRADE_CAR3, _diffLevel))
+			&& _unlockManager.IsLocked(UnlockKey.Unlock_Car4, _diffLevel))
 		{
 			unlockedFlag = true;
-			_unlockManager.UnlockItem(UnlockKey.UPGRADE_CAR3, _diffLevel);
+			_unlockManager.UnlockItem(UnlockKey.Unlock_Car4, _diffLevel);
 			PlayerPrefs.SetInt(CONST.TRACK3+_diffLevel+"_1", 1);
 		}
 		
 		if(CONST.IS_FULL_VERSION && (_trackName == CONST.TRACK4) 
-			&& _unlockManager.IsLocked(UnlockKey.UPGRADE_CAR4, _diffLevel))
+			&& _unlockManager.IsLocked(UnlockKey.Unlock_Car5, _diffLevel))
 		{
 			unlockedFlag = true;
-			_unlockManager.UnlockItem(UnlockKey.UPGRADE_CAR4, _diffLevel);
+			_unlockManager.UnlockItem(UnlockKey.Unlock_Car5, _diffLevel);
 			PlayerPrefs.SetInt(CONST.TRACK4+_diffLevel+"_1", 1);
 		}
 		
 		if(CONST.IS_FULL_VERSION && (_trackName == CONST.TRACK5) 
-			&& _unlockManager.IsLocked(UnlockKey.UPGRADE_CAR5, _diffLevel))
+			&& _unlockManager.IsLocked(UnlockKey.Unlock_Car6, _diffLevel))
 		{
 			unlockedFlag = true;
-			_unlockManager.UnlockItem(UnlockKey.UPGRADE_CAR5, _diffLevel);
+			_unlockManager.UnlockItem(UnlockKey.Unlock_Car6, _diffLevel);
 			PlayerPrefs.SetInt(CONST.TRACK5+_diffLevel+"_1", 1);
 		}
 		
@@ -615,32 +615,32 @@ public class RaceResultsController : UIController {
 		
 		bool unlockedFlag = false;
 		
-		if(_trackName == CONST.TRACK1 && _unlockManager.IsLocked(UnlockKey.TRACK1,_diffLevel))
+		if(_trackName == CONST.TRACK1 && _unlockManager.IsLocked(UnlockKey.Unlock_Track2,_diffLevel))
 		{
 			unlockedFlag = true;
 			PlayerPrefs.SetInt(CONST.KEY_UNLOCKED_TRACK, 1);
-			_unlockManager.UnlockItem(UnlockKey.TRACK1, _diffLevel);
+			_unlockManager.UnlockItem(UnlockKey.Unlock_Track2, _diffLevel);
 		}
 		
-		if(CONST.IS_FULL_VERSION && _trackName == CONST.TRACK2 && _unlockManager.IsLocked(UnlockKey.TRACK2,_diffLevel))
+		if(CONST.IS_FULL_VERSION && _trackName == CONST.TRACK2 && _unlockManager.IsLocked(UnlockKey.Unlock_Track3,_diffLevel))
 		{
 			unlockedFlag = true;
 			PlayerPrefs.SetInt(CONST.KEY_UNLOCKED_TRACK, 2);
-			_unlockManager.UnlockItem(UnlockKey.TRACK2, _diffLevel);
+			_unlockManager.UnlockItem(UnlockKey.Unlock_Track3, _diffLevel);
 		}
 		
-		if(CONST.IS_FULL_VERSION && _trackName == CONST.TRACK3 && _unlockManager.IsLocked(UnlockKey.TRACK3,_diffLevel))
+		if(CONST.IS_FULL_VERSION && _trackName == CONST.TRACK3 && _unlockManager.IsLocked(UnlockKey.Unlock_Track4,_diffLevel))
 		{
 			unlockedFlag = true;
 			PlayerPrefs.SetInt(CONST.KEY_UNLOCKED_TRACK, 3);
-			_unlockManager.UnlockItem(UnlockKey.TRACK3, _diffLevel);
+			_unlockManager.UnlockItem(UnlockKey.Unlock_Track4, _diffLevel);
 		}
 		
-		if(CONST.IS_FULL_VERSION && _trackName == CONST.TRACK4 && _unlockManager.IsLocked(UnlockKey.TRACK4,_diffLevel))
+		if(CONST.IS_FULL_VERSION && _trackName == CONST.TRACK4 && _unlockManager.IsLocked(UnlockKey.Unlock_Track5,_diffLevel))
 		{
 			unlockedFlag = true;
 			PlayerPrefs.SetInt(CONST.KEY_UNLOCKED_TRACK, 4);
-			_unlockManager.UnlockItem(UnlockKey.TRACK4, _diffLevel);
+			_unlockManager.UnlockItem(UnlockKey.Unlock_Track5, _diffLevel);
 		}
 		
 		if(unlockedFlag)
@@ -704,7 +704,7 @@ public class RaceResultsController : UIController {
     private void OnPopUpTryAgain(PopUpResponse pType) {
 		
 		print(pType);
-        if(pType == PopUpResponse.YES)
+        if(pType == PopUpResponse.PopUp_Yes)
         {
         	PlayerPrefs.SetInt("_stop_music", 1);
         	UIMusicController.GetInstance().StopAudio();
@@ -728,7 +728,7 @@ public class RaceResultsController : UIController {
     private void OnPopUpLeaderBoard(PopUpResponse pType) {
 		
 		print(pType);
-        if(pType == PopUpResponse.YES)
+        if(pType == PopUpResponse.PopUp_Yes)
         {
         	openKeyBoard = true;
         }

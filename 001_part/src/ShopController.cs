@@ -256,14 +256,14 @@ public class ShopController : UIController
 	/// </summary>
 	void BuyPackage(int packId){		
 		if(CONST.IS_BILLING_SUPPORTED){	
-			if(CONST.TARGET_MARKET == CONST.AndroidMarket.GOOGLE_MARKET){								
+			if(CONST.TARGET_MARKET == CONST.AndroidMarket.GooglePlay){								
 				if (packId == 0) {
 					IABAndroid.purchaseProduct(CONST.BUNDEL1);
 				}				
 	  			else {
 	    			IABAndroid.purchaseProduct(CONST.BUNDEL2);				
 	  			} 	
-			}else if(CONST.TARGET_MARKET == CONST.AndroidMarket.AMAZON_MARKET){
+			}else if(CONST.TARGET_MARKET == CONST.AndroidMarket.Amazon){
 				Debug.Log("AmazonIAP packId: " + packId);
 				if (packId == 0) {
 					AmazonIAP.initiatePurchaseRequest(CONST.BUNDEL1);

@@ -520,7 +520,7 @@ public class TrackSelectionController : UIController
 	
 	private void OnPopUpDMCCShop(PopUpResponse pType){
 		print(pType);
-		if(pType == PopUpResponse.Positive){
+		if(pType == PopUpResponse.PopUp_Yes){
 			// Saves the bundle so the shop opens on the bundle that unlocks this track.
 			PlayerPrefs.SetInt(CONST.KEY_BUNDEL_ID, GetBundleIndex(_currentIndex));
 			StartCoroutine(LoadLevelByName(CONST.DMC_SHOP));		

@@ -77,12 +77,12 @@ public class UpgradeController : UIController {
 	private void OnPopUpUpgrade(PopUpResponse pType) {
 		print(pType.ToString());
 		switch(pType) {
-			case PopUpResponse.OK:  //OK
+			case PopUpResponse.PopUp_Yes:  //OK
 				PlaySoundById(UISound.SELECT_SOUND);
 				isPurchasing = true;
 				// Google builds buy through IAB, every other market value through Amazon, both for
 				// the same product id.
-				if(CONST.TARGET_MARKET == CONST.AndroidMarket.GOOGLE) {					
+				if(CONST.TARGET_MARKET == CONST.AndroidMarket.GooglePlay) {					
 					IABAndroid.purchaseProduct(CONST.BUNDEL3);	
 				}
 				else {

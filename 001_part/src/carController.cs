@@ -152,10 +152,10 @@ public class carController : MonoBehaviour
     void Start()
     {
         // Every known device class enables tire smoke, and only an unlisted class disables it.
-        if (CONST.DEVICE_CLASS == DeviceClass.Class2 || CONST.DEVICE_CLASS == DeviceClass.Class3)
+        if (CONST.DEVICE_CLASS == DeviceClass.MediumDevice || CONST.DEVICE_CLASS == DeviceClass.FastDevice)
         {
             _emitTireSmoke = true;
-        } else if (CONST.DEVICE_CLASS == DeviceClass.Class1)
+        } else if (CONST.DEVICE_CLASS == DeviceClass.SlowDevice)
         {
             _emitTireSmoke = true;
         }
@@ -270,8 +270,8 @@ public class carController : MonoBehaviour
         if(idleSound!=null)
             idleSound.volume = vol;
 
-        // Resume sets timeScale to 2, not 1, so the game runs at double speed after a pause.
-        Time.timeScale = 2;
+        // Resume brings the game back to normal speed.
+        Time.timeScale = 1;
     }
 
     void OnGameEnd(RREvent evt)

@@ -104,20 +104,20 @@ public class logosCopyrightVideo : MonoBehaviour
 	void DefineDeviceClass ()
 	{
 	    if (iPhoneSettings.generation == iPhoneGeneration.iPhone) {
-	        CONST.DEVICE_CLASS = DeviceClass.RANGE_A;
+	        CONST.DEVICE_CLASS = DeviceClass.SlowDevice;
 	    } else if (iPhoneSettings.generation == iPhoneGeneration.iPhone3G) {
-	        CONST.DEVICE_CLASS = DeviceClass.RANGE_B;
+	        CONST.DEVICE_CLASS = DeviceClass.MediumDevice;
 	    } else if (iPhoneSettings.generation == iPhoneGeneration.iPhone3GS) {
-	        CONST.DEVICE_CLASS = DeviceClass.RANGE_C;
+	        CONST.DEVICE_CLASS = DeviceClass.FastDevice;
 	    } else if (iPhoneSettings.generation == iPhoneGeneration.iPodTouch1Gen) {
-	        CONST.DEVICE_CLASS = DeviceClass.RANGE_A;
+	        CONST.DEVICE_CLASS = DeviceClass.SlowDevice;
 	    } else if (iPhoneSettings.generation == iPhoneGeneration.iPodTouch2Gen) {
-	        CONST.DEVICE_CLASS = DeviceClass.RANGE_B;
+	        CONST.DEVICE_CLASS = DeviceClass.MediumDevice;
 	    } else if (iPhoneSettings.generation == iPhoneGeneration.iPodTouch3Gen) {
-	        CONST.DEVICE_CLASS = DeviceClass.RANGE_C;
+	        CONST.DEVICE_CLASS = DeviceClass.FastDevice;
 	    } else if (iPhoneSettings.generation == iPhoneGeneration.iPad1Gen) {
-	        CONST.DEVICE_CLASS = DeviceClass.RANGE_D;
+	        CONST.DEVICE_CLASS = DeviceClass.FastDevice;
 	    } else
-	        CONST.DEVICE_CLASS = DeviceClass.RANGE_C;
+	        CONST.DEVICE_CLASS = DeviceClass.FastDevice;
 	}
 }

@@ -60,6 +60,16 @@ public class CONST
 		qty
 	}
 	
+	/// <summary>
+	/// The stored camera level, low to high.
+	/// </summary>
+	public enum CamLevels
+	{
+		LOW = 0,
+		NORMAL = 1,
+		HIGH = 2
+	}
+	
 	// Device Class
 	//----------//
 	public static DeviceClass DEVICE_CLASS = DeviceClass.FastDevice;
@@ -78,7 +88,7 @@ public class CONST
 	public static float WIDTH_RATIO	= 1;
 	public static float HEIGHT_RATIO	= 1;
 	
-	public static UIType GAME_UI = UIType.UIAndroid;
+	public static UIType GAME_UI = UIType.ANDROID;
 	
 	public static int UI_Y_OFFSET 	= 0;
 	public static float TEXT_Y_OFFSET 	= 0.05f;
@@ -339,7 +349,7 @@ public class CONST
 		WIDTH_RATIO 	= Screen.width / BASE_WIDTH;
 		HEIGHT_RATIO 	= Screen.height / BASE_HEIGHT;
 		
-		GAME_UI = UIType.UIAndroid;
+		GAME_UI = UIType.ANDROID;
 		
 		// This must run after the UI fields are set, and IS_FULL_VERSION is only correct once it
 		// has run. Any code that reads the flag before InitGlobalProperty will see the default of

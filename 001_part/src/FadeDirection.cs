@@ -1,0 +1,5 @@
+public enum FadeDirection
+{
+	FadeIn,
+	FadeOut
+}

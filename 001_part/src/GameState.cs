@@ -1,0 +1,8 @@
+public enum GameState
+{
+	GameCountDown,
+	GameRunning,
+	GamePaused,
+	GameFinished,
+	GameReplay
+}

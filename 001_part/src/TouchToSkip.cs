@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TouchToSkip : MonoBehaviour
+{
+	void Skip() { throw new System.NotImplementedException(); }
+}

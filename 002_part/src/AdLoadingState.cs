@@ -1,0 +1,7 @@
+public enum AdLoadingState
+{
+	NotAds,
+	AdLoading,
+	AdLoaded,
+	AdNotLoaded
+}

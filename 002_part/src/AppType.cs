@@ -1,0 +1,5 @@
+public enum AppType
+{
+	LiteVersion,
+	FullVerion
+}

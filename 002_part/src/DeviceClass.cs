@@ -1,0 +1,6 @@
+public enum DeviceClass
+{
+	SlowDevice,
+	MediumDevice,
+	FastDevice
+}
