@@ -205,6 +205,7 @@ public class LeaderBoardController : UIController
 
         lastPlayedTrack = CONST.GetTrackIndex(_trackName);
         
+        ClearBoard();
         SetLeaderBoardName();
         Debug.Log("Track Index: " + lastPlayedTrack.ToString() + " name:" + _trackName);
 
@@ -212,8 +213,6 @@ public class LeaderBoardController : UIController
         float wRatio = Screen.height / CONST.BASE_HEIGHT;
         touchMinY = (Int32)(touchMinY * wRatio);
         touchMaxY = (Int32)(touchMaxY * wRatio);
-
-        ClearBoard();
 
         Invoke("HideLoadingScreen", 1.0f);
     }

@@ -27,6 +27,20 @@ namespace UnityEngine
             return !ReferenceEquals(o, null) && !o.destroyed;
         }
 
+        // A destroyed object equals null, as in the engine (a singleton's "instance == null" after
+        // its scene is gone).
+        public static bool operator ==(Object a, Object b)
+        {
+            bool aNull = !a;
+            bool bNull = !b;
+            return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
         public static Object Instantiate(Object original)
         {
             if (ReferenceEquals(original, null))

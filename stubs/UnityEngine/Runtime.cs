@@ -398,7 +398,7 @@ namespace UnityEngine
                         int eq = tokens[i].IndexOf('=');
                         string key = tokens[i].Substring(0, eq);
                         string value = tokens[i].Substring(eq + 1);
-                        if (target == go)
+                        if (ReferenceEquals(target, go))
                         {
                             SetObjectProperty(go, key, value);
                         }
