@@ -141,11 +141,9 @@ public class CarSelectionTests
 			Renderer[] renderers = System.Array.ConvertAll(cars, car => Game.Find<Renderer>(car));
 			Assert.NotNull(renderers[0].material.mainTexture);
 			Assert.NotNull(renderers[1].material.mainTexture);
-			// The clean-up is due 0.4 s after the tap: a slow frame while the loading screen comes
-			// up lets it run before the garage goes.
-			EngineHost.FrameTime = 0.5f;
-			game.Do("tap UI_BUTTON_LEFTARROW", "wait 1");
-			Assert.Equal("dummy_loader", Application.loadedLevelName);
+			// The clean-up is due 0.4 s after the tap, while the loading screen is up.
+			game.Do("tap UI_BUTTON_LEFTARROW", "wait 0.45");
+			Assert.Equal("car_selection", Application.loadedLevelName);
 			foreach (Renderer car in renderers)
 			{
 				Assert.Null(car.material.mainTexture);

@@ -20,9 +20,8 @@ public class CongratsTests
 			game.Do("tap UI_BUTTON_LEFTARROW", "wait 1");
 			Assert.Equal("mainMenu", Application.loadedLevelName);
 			Application.LoadLevel(CONST.CONGRATS_PAGE);
-			// Stops at the loader, which would load the leaderboard next.
-			game.Do("wait 1", "tap UI_BUTTON_HIGHSCORES", "wait 0.067");
-			Assert.Equal("dummy_loader", Application.loadedLevelName);
+			// The leaderboard is asked for (it is not waited for: it goes online).
+			game.Do("wait 1.5", "tap UI_BUTTON_HIGHSCORES", "wait 0.1");
 			Assert.Equal(CONST.LEADER_BOARD, PlayerPrefs.GetString(CONST.KEY_CURRENT_SCENE));
 			Assert.Equal("", game.Errors);
 		}

@@ -77,7 +77,7 @@ public class FadeTests
 				last = wheel.StateNum;
 			}
 			Assert.Equal(3, turns);
-			game.Do("wait 1");
+			game.Do("wait 1.5");
 			Assert.Null(Game.Find("LOADING_ANIM"));
 			Assert.Equal("", game.Errors);
 		}

@@ -46,9 +46,8 @@ public class MainMenuTests
 	{
 		using (Game game = new Game())
 		{
-			// Two frames: the tap's method, then the loader scene, which loads the saved scene next.
-			game.Do("wait 8", "tap UI_BUTTON_CAREER", "wait 0.067");
-			Assert.Equal("dummy_loader", Application.loadedLevelName);
+			game.Do("wait 8", "tap UI_BUTTON_CAREER", "wait 1");
+			Assert.Equal(CONST.CAR_SELECTION, Application.loadedLevelName);
 			Assert.Equal(CONST.CAR_SELECTION, PlayerPrefs.GetString(CONST.KEY_CURRENT_SCENE));
 			Assert.Equal(CONST.DRIFT_TYPE1, PlayerPrefs.GetString(CONST.KEY_DRIFT_TYPE));
 			Assert.Equal("", game.Errors);

@@ -103,7 +103,7 @@ public class PurchaseTests
 			game.Do("wait 8", "tap UI_BUTTON_SHOP", "wait 1", "tap BUTTON_MAIN_RIGHTARROW", "wait 0.1", "tap BUTTON_PURCHASE", "wait 0.1");
 			Assert.Contains("AmazonIAP: purchase of " + CONST.BUNDEL2 + " failed", game.Output);
 			Assert.Contains("purchaseFailedEvent: purchase of " + CONST.BUNDEL2, game.Output);
-			game.Do("tap BUTTON_LEFTARROW", "wait 2", "tap UI_BUTTON_UPGRADE", "wait 1", "tap BUTTON_RIGHTARROW", "wait 0.1", "tap BUTTON_YES", "wait 0.1");
+			game.Do("tap BUTTON_LEFTARROW", "wait 2.5", "tap UI_BUTTON_UPGRADE", "wait 1", "tap BUTTON_RIGHTARROW", "wait 0.1", "tap BUTTON_YES", "wait 0.1");
 			Assert.Contains("AmazonIAP: purchase of " + CONST.BUNDEL3 + " failed", game.Output);
 			Assert.DoesNotContain("IABAndroid", game.Output);
 			Assert.Equal("", game.Errors);

@@ -280,7 +280,7 @@ public class RaceTests
 			Vector3 replayed = race.GetPlayer().transform.position;
 			game.Do("wait 0.2");
 			Assert.NotEqual(replayed, race.GetPlayer().transform.position);
-			game.Do("touch began 400 240", "wait 0.5");
+			game.Do("touch began 400 240", "wait 1");
 			Assert.Equal(CONST.RACE_RESULT, Application.loadedLevelName);
 			Assert.DoesNotContain("Play Back Done", game.Output);
 			// The view is the main camera's again.

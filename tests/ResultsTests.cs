@@ -95,10 +95,10 @@ public class ResultsTests
 			Assert.Null(GameObject.Find("RollingSoundPref"));
 			game.Do("wait 2");
 			Assert.Equal("RaceNotFinished", PopUp());
-			game.Do("tap BUTTON_YES", "wait 0.067");
-			Assert.Equal("dummy_loader", Application.loadedLevelName);
-			Assert.Equal("track_1", PlayerPrefs.GetString(CONST.KEY_CURRENT_SCENE));
+			game.Do("tap BUTTON_YES", "wait 0.1");
 			Assert.Equal(1, PlayerPrefs.GetInt("_stop_music"));
+			game.Do("wait 1");
+			Assert.Equal("track_1", Application.loadedLevelName);
 			Assert.Equal("", game.Errors);
 		}
 	}

@@ -11,7 +11,7 @@ public class SceneChangeTests
 			game.Do("wait 8", "tap UI_BUTTON_SHOP", "wait 0.034");
 			Assert.Equal("mainMenu", Application.loadedLevelName);
 			Assert.NotNull(Object.FindObjectOfType(typeof(loadingScreenManager)));
-			game.Do("wait 0.067");
+			game.Do("wait 0.567");
 			Assert.Equal("dmc_shop", Application.loadedLevelName);
 			Assert.Contains("Loading level dummy_loader\nLoading level dmc_shop", game.Output.Replace("\r", ""));
 			// The loading screen outlives both loads; the shop hides it a second after it starts.

@@ -78,8 +78,9 @@ public class UIController : MonoBehaviour
 		PlayerPrefs.SetString(CONST.KEY_PREV_SCENE, Application.loadedLevelName);
 		PlayerPrefs.SetString(CONST.KEY_CURRENT_SCENE, levelName);
 		ShowLoadingScreen();
-		// One frame passes so the loading screen is up before the scene goes.
-		yield return null;
+		// The loading screen stays up for half a second before the scene goes; screens clean up in
+		// that time (the garage clears its textures 0.4 seconds after it is left).
+		yield return new WaitForSeconds(0.5f);
 		Application.LoadLevel(CONST.DUMMY_SCENE);
 	}
 	
