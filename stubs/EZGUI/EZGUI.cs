@@ -319,12 +319,7 @@ public struct POINTER_INFO
 {
 	public enum INPUT_EVENT
 	{
-		NO_CHANGE,
-		PRESS,
 		RELEASE,
-		TAP,
-		MOVE,
-		DRAG,
 		RELEASE_OFF
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for the Etcetera native alert plugin (EtceteraAndroid.showAlert and its event manager
-// EtceteraAndroidManager). No dialog is drawn: showAlert keeps the open alert for the host to
-// read, and the host answers it with one of its button labels through answerAlert.
+// EtceteraAndroidManager). No dialog is drawn: showAlert keeps the open alert, and the host
+// answers it with one of its button labels through answerAlert.
 using System;
 
 public static class EtceteraAndroidManager
@@ -16,18 +16,14 @@ public static class EtceteraAndroidManager
 
 public static class EtceteraAndroid
 {
-	public static bool alertOpen { get; private set; }
-	public static string alertTitle { get; private set; }
-	public static string alertMessage { get; private set; }
-	public static string alertPositiveButton { get; private set; }
-	public static string alertNegativeButton { get; private set; }
+	private static bool alertOpen;
+	private static string alertPositiveButton;
+	private static string alertNegativeButton;
 
 	// Opens the alert; an alert already open is replaced by the new one.
 	public static void showAlert(string title, string message, string positiveButton, string negativeButton)
 	{
 		alertOpen = true;
-		alertTitle = title;
-		alertMessage = message;
 		alertPositiveButton = positiveButton;
 		alertNegativeButton = negativeButton;
 		UnityEngine.Debug.Log("EtceteraAndroid: alert \"" + Clean(title) + "\": \"" + Clean(message) + "\" [" + positiveButton + "] [" + negativeButton + "]");
@@ -55,8 +51,6 @@ public static class EtceteraAndroid
 		}
 
 		alertOpen = false;
-		alertTitle = null;
-		alertMessage = null;
 		alertPositiveButton = null;
 		alertNegativeButton = null;
 		UnityEngine.Debug.Log("EtceteraAndroid: alert answered \"" + pressed + "\"");

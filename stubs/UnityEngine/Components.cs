@@ -52,14 +52,12 @@ namespace UnityEngine
         public Material sharedMaterial
         {
             get { return shared ?? (shared = new Material { name = go.name }); }
-            set { shared = value; }
         }
 
         // The renderer's own copy of the shared material, made on first use.
         public Material material
         {
             get { return instance ?? (instance = sharedMaterial.Copy()); }
-            set { instance = value; }
         }
     }
 
@@ -199,7 +197,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
 
         // The box at the object's position, as large as its scale.
@@ -222,7 +219,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
     }
 
     internal static class Physics
@@ -243,7 +239,7 @@ namespace UnityEngine
                 {
                     bodies.Add((Rigidbody)c);
                 }
-                else if (c is Collider && ((Collider)c).enabled)
+                else if (c is Collider)
                 {
                     colliders.Add((Collider)c);
                 }
@@ -311,8 +307,8 @@ namespace UnityEngine
             }
             else
             {
-                Engine.Deliver(rb.go, "OnCollisionEnter", new Collision { gameObject = col.go, collider = col });
-                Engine.Deliver(col.go, "OnCollisionEnter", new Collision { gameObject = rb.go, collider = rb.collider });
+                Engine.Deliver(rb.go, "OnCollisionEnter", new Collision { gameObject = col.go });
+                Engine.Deliver(col.go, "OnCollisionEnter", new Collision { gameObject = rb.go });
             }
         }
     }

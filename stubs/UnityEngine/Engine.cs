@@ -13,7 +13,7 @@ namespace UnityEngine
     public static class EngineHost
     {
         // Game time of one frame; the host runs frames at this step.
-        public static float FrameTime = 1f / 30f;
+        const float FrameTime = 1f / 30f;
 
         // Scene names in build order, and the host's builder that creates a named scene's objects.
         public static void SetScenes(string[] names, Action<string> builder)
@@ -59,12 +59,6 @@ namespace UnityEngine
             return iPhoneKeyboard.Finish(text);
         }
 
-        public static void SetScreen(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
-
         // Finds a live object by name, inactive ones too.
         public static GameObject FindAny(string name)
         {
@@ -89,7 +83,6 @@ namespace UnityEngine
         static List<Component> components = new List<Component>();
         static List<Component> building;
         static List<Object> toDestroy = new List<Object>();
-        static List<KeyValuePair<Object, float>> delayedDestroy = new List<KeyValuePair<Object, float>>();
         static string pendingLevel;
         static float fixedAccumulator;
         static Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
@@ -336,11 +329,6 @@ namespace UnityEngine
             }
             obj.pendingDestroy = true;
             toDestroy.Add(obj);
-        }
-
-        internal static void DestroyLater(Object obj, float delay)
-        {
-            delayedDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
         }
 
         static void DestroyNow(Object obj)
@@ -597,14 +585,6 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
-            foreach (KeyValuePair<Object, float> later in delayedDestroy.ToArray())
-            {
-                if (later.Value <= Time.time)
-                {
-                    delayedDestroy.Remove(later);
-                    Destroy(later.Key);
-                }
-            }
             while (toDestroy.Count > 0)
             {
                 Object[] batch = toDestroy.ToArray();

@@ -62,15 +62,6 @@ namespace UnityEngine
             return map[original];
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Instantiate(original);
-            Transform t = copy is GameObject ? ((GameObject)copy).transform : ((Component)copy).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
-        }
-
         static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
             GameObject go = new GameObject(source.name, false);
@@ -129,11 +120,6 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             Engine.Destroy(obj);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            Engine.DestroyLater(obj, t);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -540,11 +526,6 @@ namespace UnityEngine
         public Transform root
         {
             get { return parentT == null ? this : parentT.root; }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
         }
 
         public IEnumerator GetEnumerator()
