@@ -1,3 +1,5 @@
+// Stand-in for the game's online score server: the Kestrel server on 127.0.0.1 behind Program.cs,
+// which keeps the posted scores and answers the best rows of each board.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
