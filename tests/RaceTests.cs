@@ -121,11 +121,13 @@ public class RaceTests
 	}
 	
 	[Fact]
-	public void DriftIsScoredWithItsMultiplierThenBankedWithTheComboMessage()
+	public void DriftIsScoredWithItsMultiplierThenBankedWithTheComboMessageShowingItsPoints()
 	{
 		using (Game game = Race())
 		{
-			game.Do("wait 9.5", "touch began 720 430", "wait 3", "tilt 0 -1 0", "wait 1.25");
+			// Throttle held through the countdown; the drift ends so that the combo is banked in a
+			// frame where a message update, which the banking cancels, was also due.
+			game.Do("wait 6.3", "touch began 720 430", "wait 6.5", "tilt 0 -0.9 0", "wait 1.1");
 			UIStateToggleBtn messages = Toggle("HUD_MESSAGES");
 			Assert.Equal("speed_bonus", messages.StateName);
 			Assert.Equal("x2 MULTIPLIER", Text("TEXT_DRIFT"));
@@ -138,6 +140,8 @@ public class RaceTests
 			Assert.True(car.bestCombo > 0);
 			Assert.True(GameController.GetInstance().TotalScore >= car.bestCombo);
 			Assert.Equal(GameController.GetInstance().TotalScore.ToString(), Text("TEXT_TOTAL_SCORE"));
+			// The total was 0 before: the message shows the points that the total gained.
+			Assert.Equal(Text("TEXT_TOTAL_SCORE"), Text("TEXT_COMBO_POINTS"));
 			// A combo of 1000 points or more has the crowd cheer.
 			Assert.True(car.bestCombo >= CONST.COMBO_SOUND_THES);
 			Assert.Contains("Playing: Audio/InGame/ingame_crowd01", game.Output);

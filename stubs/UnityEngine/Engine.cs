@@ -489,14 +489,18 @@ namespace UnityEngine
 
         static void RunInvokes(MonoBehaviour b)
         {
-            // Only the calls due now run; one scheduled while they run waits for the next frame.
+            // Only the calls due now run; one scheduled while they run waits for the next frame,
+            // and one cancelled by a call before it never runs.
             List<KeyValuePair<string, float>> due = b.invokes.FindAll(i => i.Value <= Time.time);
-            b.invokes.RemoveAll(i => i.Value <= Time.time);
             foreach (KeyValuePair<string, float> invoke in due)
             {
                 if (b.destroyed)
                 {
                     return;
+                }
+                if (!b.invokes.Remove(invoke))
+                {
+                    continue;
                 }
                 string name = invoke.Key;
                 if (!Call(b, name, null, false))
