@@ -70,19 +70,20 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void FeaturePagesShowTheSavedBundleAndLeaveForTheShopAfterTheSecond()
+	public void TheBundleShownOpensItsFeaturePagesWhichLeaveForTheShopWhoseBackStillLeavesForTheMenu()
 	{
 		using (Game game = new Game())
 		{
-			game.Do("wait 8", "tap UI_BUTTON_SHOP", "wait 1", "tap BUTTON_MAIN_RIGHTARROW", "wait 0.1");
-			Application.LoadLevel(CONST.SHOP_FEATUERS);
-			game.Do("wait 0.1");
+			game.Do("wait 8", "tap UI_BUTTON_SHOP", "wait 1", "tap BUTTON_MAIN_RIGHTARROW", "wait 0.1", "tap FEATURES_ULTIMATE", "wait 1");
+			Assert.Equal(CONST.SHOP_FEATUERS, Application.loadedLevelName);
 			Assert.Equal("featuresbundle2_page01", Game.Find<GUITexture>("FEATURES_PAGE").texture.name);
 			game.Do("tap FEATURES_PAGE", "wait 0.1");
 			Assert.Equal("featuresbundle2_page02", Game.Find<GUITexture>("FEATURES_PAGE").texture.name);
 			game.Do("tap FEATURES_PAGE", "wait 1");
 			Assert.Equal("dmc_shop", Application.loadedLevelName);
 			Assert.True(Shown("FEATURES_ULTIMATE"));
+			game.Do("tap BUTTON_LEFTARROW", "wait 1");
+			Assert.Equal(CONST.MAIN_MENU, Application.loadedLevelName);
 			Assert.Equal("", game.Errors);
 		}
 	}

@@ -106,6 +106,13 @@ public class ShopController : UIController
 		bundelList.Add("FEATURES_ENDURANCE");
 		bundelList.Add("FEATURES_ULTIMATE");
 		
+		// A tap on the bundle shown opens its feature pages.
+		foreach(string bundel in bundelList){
+			UIButton bundelBtn = GameUtil.FindChildByName(featuresGO, bundel).GetComponent<UIButton>();
+			bundelBtn.scriptWithMethodToInvoke = this;
+			bundelBtn.methodToInvoke = "OnFeatures";
+		}
+		
 		// A stored value outside 0..1 would make the bundelList lookup throw, since the list holds
 		// only two names.
 		currentIndex = PlayerPrefs.GetInt(CONST.KEY_BUNDEL_ID, 0);
@@ -281,6 +288,11 @@ public class ShopController : UIController
 		uiButtons.BroadcastMessage("SetControlState", UIButton.CONTROL_STATE.NORMAL);		
 		PlayerPrefs.SetInt("_hide_loading", 1);							
 	}		
+	
+	public void OnFeatures(){
+		PlaySoundById(UISound.SELECT_SOUND);
+		StartCoroutine(LoadLevelByName(CONST.SHOP_FEATUERS));
+	}
 	
 	public void OnBack(){		
 		PlaySoundById(UISound.SELECT_SOUND);

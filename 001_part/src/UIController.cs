@@ -71,11 +71,15 @@ public class UIController : MonoBehaviour
 	
 	/// <summary>
 	/// Remembers the scene being left and the one asked for, shows the loading screen, and loads
-	/// the dummy scene, whose DummyLoader then loads the target.
+	/// the dummy scene, whose DummyLoader then loads the target. The shop's feature pages are a
+	/// part of the shop: going to them and back keeps the scene that the shop's Back leaves for.
 	/// </summary>
 	protected IEnumerator LoadLevelByName(string levelName)
 	{
-		PlayerPrefs.SetString(CONST.KEY_PREV_SCENE, Application.loadedLevelName);
+		if(levelName != CONST.SHOP_FEATUERS && Application.loadedLevelName != CONST.SHOP_FEATUERS)
+		{
+			PlayerPrefs.SetString(CONST.KEY_PREV_SCENE, Application.loadedLevelName);
+		}
 		PlayerPrefs.SetString(CONST.KEY_CURRENT_SCENE, levelName);
 		ShowLoadingScreen();
 		// The loading screen stays up for half a second before the scene goes; screens clean up in
