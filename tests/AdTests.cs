@@ -25,10 +25,17 @@ public class AdTests
 			LoadThroughLoader(game, CONST.RACE_RESULT);
 			Assert.Equal(1, MobclixAndroid.fullScreenAdsShown);
 			Assert.False(MobclixAndroid.bannerVisible);
+			// The results screen pauses the banner; the next screen brings it back.
+			game.Do("wait 1");
+			Assert.True(MobclixAndroid.bannerPaused);
+			LoadThroughLoader(game, CONST.MAIN_MENU);
+			Assert.True(MobclixAndroid.bannerVisible);
+			Assert.False(MobclixAndroid.bannerPaused);
+			int fullScreenAds = MobclixAndroid.fullScreenAdsShown;
 			UnlockManager.GetInstance().purchaseSucceededEvent(CONST.BUNDEL3, "");
 			Assert.True(MobclixAndroid.bannerDestroyed);
 			LoadThroughLoader(game, CONST.RACE_RESULT);
-			Assert.Equal(1, MobclixAndroid.fullScreenAdsShown);
+			Assert.Equal(fullScreenAds, MobclixAndroid.fullScreenAdsShown);
 			Assert.False(MobclixAndroid.bannerVisible);
 			Assert.Equal("", game.Errors);
 		}

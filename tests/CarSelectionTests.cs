@@ -98,6 +98,21 @@ public class CarSelectionTests
 
 			game.Do("tap UI_BUTTON_MAIN_LEFTARROW", "wait 0.1");
 			Assert.Equal("SelectVehicle_CAR11-PORSCHE_specs", Spec());
+			// Once the full game shows them, each car shows its own specs.
+			UnlockManager.GetInstance().purchaseSucceededEvent(CONST.BUNDEL3, "");
+			for (int i = 0; i < 5; i++)
+			{
+				game.Do("tap UI_BUTTON_MAIN_LEFTARROW", "wait 0.1");
+			}
+			Assert.True(Game.Find("mustang_mesh").active);
+			Assert.Equal("SelectVehicle_CAR07-MUSTANG_specs", Spec());
+			game.Do("tap UI_BUTTON_MAIN_RIGHTARROW", "wait 0.1");
+			Assert.True(Game.Find("350z_mesh").active);
+			Assert.Equal("SelectVehicle_CAR06-350Z_specs", Spec());
+			for (int i = 0; i < 4; i++)
+			{
+				game.Do("tap UI_BUTTON_MAIN_RIGHTARROW", "wait 0.1");
+			}
 			game.Do("tap UI_BUTTON_CHANGE_COLOUR", "wait 0.1");
 			Assert.Equal("CarsBundle2Info", MenuPopUp.Text());
 			game.Do("tap BUTTON_YES", "wait 0.04");
@@ -126,6 +141,13 @@ public class CarSelectionTests
 			Assert.Equal("", MenuPopUp.Text());
 			Assert.Equal("SelectVehicle_CAR03-STI_specs", Spec());
 			Assert.Equal("car_color_02", Paint("impreza_mesh"));
+			// At easy, where car 3 is locked, the garage opens on car 1, which goes on.
+			game.Do("tap UI_BUTTON_LEFTARROW", "wait 1");
+			PlayerPrefs.SetInt(CONST.KEY_DIFFICULTY_LEVEL, 0);
+			game.Do("wait 2", "tap UI_BUTTON_CAREER", "wait 2");
+			Assert.Equal("SelectVehicle_CAR01-SILVIA_specs", Spec());
+			game.Do("tap UI_BUTTON_RIGHTARROW", "wait 1");
+			Assert.Equal("track_selection", Application.loadedLevelName);
 			Assert.Equal("", game.Errors);
 		}
 	}

@@ -99,6 +99,24 @@ public class LeaderboardTests
 		}
 	}
 	
+	[Fact]
+	public void FullLocalBoardGivesTheSlotOfItsLowestScoreToAHigherOne()
+	{
+		List<string> rows = new List<string>();
+		for (int i = 0; i < 15; i++)
+		{
+			rows.Add("Rival" + i);
+			rows.Add(i == 6 ? "500" : (30000 - i * 1000).ToString());
+		}
+		using (Game game = Board(1, 7, 20000f, 1, rows.ToArray()))
+		{
+			Assert.Equal("AceDriver", PlayerPrefs.GetString("Loc_Name670"));
+			Assert.Equal(20000, PlayerPrefs.GetInt("Loc_Score670"));
+			Assert.Equal("Rival14", PlayerPrefs.GetString("Loc_Name1470"));
+			Assert.Equal("", game.Errors);
+		}
+	}
+	
 	/// <summary>Posts name and value pairs straight to a page of the score server.</summary>
 	static string Post(HttpClient client, string address, params string[] pairs)
 	{

@@ -246,8 +246,10 @@ public class RaceTests
 		{
 			GameObject pauseMenu = Game.Find("PAUSE_MENU_827");
 			Assert.False(pauseMenu.active);
-			game.Do("wait 9.5", "touch began 420 450", "wait 0.1");
+			// The throttle is held as pause is touched, and let go while paused.
+			game.Do("wait 9.5", "touch began 720 430", "wait 0.5", "touch began 420 450 1", "wait 0.1");
 			Assert.Equal(GameState.GamePaused, State);
+			game.Do("touch ended 720 430", "touch ended 420 450 1", "wait 0.1");
 			Assert.True(pauseMenu.active);
 			Assert.Equal(0f, Time.timeScale);
 			string timer = Text("TEXT_TIMER");
@@ -258,6 +260,7 @@ public class RaceTests
 			Assert.False(pauseMenu.active);
 			// Resume once set double speed.
 			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal("throttle_stage_0", Toggle("HUD_THROTTLE").StateName);
 			Assert.Equal("", game.Errors);
 		}
 	}

@@ -134,6 +134,7 @@ public class ResultsTests
 			game.Do("tap BUTTON_LEFTARROW", "wait 1");
 			Assert.Equal("race_results", Application.loadedLevelName);
 			Assert.Equal("5300", Text("race_total_text"));
+			Assert.Equal("5300", Text("current_total_text"));
 			Assert.Equal(5300f, PlayerPrefs.GetFloat(CONST.KEY_CAREER_TOATL + "0"));
 			game.Do("wait 5");
 			Assert.Equal("none", PopUp());

@@ -205,8 +205,8 @@ public class CarSelectionController : UIController
         _carList.Add("SelectVehicle_CAR03-STI_specs");
         _carList.Add("SelectVehicle_CAR04-SUPRA_specs");
         _carList.Add("SelectVehicle_CAR05-SKYLINE_specs");
-        _carList.Add("SelectVehicle_CAR06-350Z_specs");
         _carList.Add("SelectVehicle_CAR07-MUSTANG_specs");
+        _carList.Add("SelectVehicle_CAR06-350Z_specs");
         _carList.Add("SelectVehicle_CAR08-RX7_specs");
         _carList.Add("SelectVehicle_CAR09-AE86_specs");
         _carList.Add("SelectVehicle_CAR10-SKY_specs");
@@ -242,9 +242,10 @@ public class CarSelectionController : UIController
         _isLocked = _unlockManager.IsLocked(_unlockManager.NameToKey(strPrefix + (_currentIndex + 1).ToString()), _diffLevel);
         if (_isLocked)
         {
-            // A stored car that is locked at the current difficulty falls back to car 0, and the
-            // padlock is shown.
+            // A stored car that is locked at the current difficulty falls back to car 0, which is
+            // open, and the padlock is shown.
             _currentIndex = 0;
+            _isLocked = false;
             locked.SendMessage("Hide", false);
         }
 
@@ -388,9 +389,8 @@ public class CarSelectionController : UIController
         _isHidden = _unlockManager.IsHidden(_unlockManager.NameToKey(strPrefix + (_currentIndex + 1).ToString()));
         if (_isHidden)
         {
-            // Skips hidden cars for at most 10 - i steps. If every car in that range is hidden,
-            // the search ends on a hidden index.
-            for (int i = _currentIndex; i < 10; i++)
+            // Skips hidden cars for at most 10 steps, which always reaches car 0, never hidden.
+            for (int i = 0; i < 10; i++)
             {
                 _currentIndex = (_currentIndex + 1) % TOTAL_CAR;
                 _isHidden = _unlockManager.IsHidden(_unlockManager.NameToKey(strPrefix + (_currentIndex + 1).ToString()));

@@ -679,6 +679,34 @@ public class HUDController : MonoBehaviour, DMC1UIManager
  	private void OnGameResume(RREvent evt)
  	{
  		pauseMenuController.gameObject.SetActiveRecursively(false);
+ 		
+ 		// A finger lifted while paused was never seen, so every held control is let go here; a
+ 		// finger still down takes its control again on its next frame.
+ 		Dictionary<string,object> data = new Dictionary<string, object>();
+ 		data.Add("touch" , new Touch());
+ 		data.Add("target" , buttonSprite[0]);
+ 		MouseEvent release = new MouseEvent(MouseEvent.MOUSE_UP , data);
+ 		if(throttleFingerIndex != -1)
+ 		{
+ 			throttleFingerIndex = -1;
+ 			OnThrottleTouch(release);
+ 		}
+ 		if(breakFingerIndex != -1)
+ 		{
+ 			breakFingerIndex = -1;
+ 			OnBreakTouchEnd(release);
+ 		}
+ 		if(reverseFingerIndex != -1)
+ 		{
+ 			reverseFingerIndex = -1;
+ 			OnReverseTouchEnd(release);
+ 		}
+ 		if(gasPadelFingerIndex != -1)
+ 		{
+ 			gasPadelFingerIndex = -1;
+ 			OnGasPadelTouchEnd(release);
+ 		}
+ 		paueFingerIndex = -1;
  	}
  	
  	void Update()

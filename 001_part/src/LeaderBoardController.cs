@@ -631,6 +631,23 @@ public class LeaderBoardController : UIController
             {
                 scoreLong = (Int64)PlayerPrefs.GetFloat(CONST.KEY_RACE_SCORE, 0f);
             }
+            if (validIndex == -1)
+            {
+                // A full board keeps its best 15: the new score takes the slot of the lowest one,
+                // if it beats it.
+                int lowestIndex = 0;
+                for (Int32 i = 1; i < 15; i++)
+                {
+                    if (((ScoreInfo)scoreContents[i]).userScore < ((ScoreInfo)scoreContents[lowestIndex]).userScore)
+                    {
+                        lowestIndex = i;
+                    }
+                }
+                if (scoreLong > ((ScoreInfo)scoreContents[lowestIndex]).userScore)
+                {
+                    validIndex = lowestIndex;
+                }
+            }
             info = new ScoreInfo(_userName, scoreLong);
             scoreContents.Add(info);
 

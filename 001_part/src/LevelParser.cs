@@ -47,7 +47,7 @@ public class LevelParser : MonoBehaviour
 		{
 				if (removeIt) {
 						GameObject dynamicObject = GameUtil.FindChildByName (rootT.gameObject, "dynamic");
-						Destroy (dynamicObject);
+						DestroyImmediate (dynamicObject);
 				}
 		}
 
@@ -180,8 +180,8 @@ public class LevelParser : MonoBehaviour
 	
 		private void  setupLightRB (Transform t)
 		{
-				// Light, medium and heavy props differ only in mass and drag: 1/1, 100/0.5 and
-				// 5/1.
+				// Light, medium and heavy props differ only in mass and drag: 1/1, 5/0.5 and
+				// 100/1.
 				t.parent.gameObject.AddComponent ("BoxCollider");
 				t.parent.gameObject.tag = "collision";  
 				t.parent.gameObject.layer = 20;
@@ -200,7 +200,7 @@ public class LevelParser : MonoBehaviour
 				t.parent.gameObject.layer = 20;
 
 				t.parent.gameObject.AddComponent (typeof(Rigidbody));
-				t.parent.rigidbody.mass = 100;
+				t.parent.rigidbody.mass = 5;
 				t.parent.rigidbody.drag = 0.5f;
 			
 				Destroy (t.gameObject);
@@ -213,7 +213,7 @@ public class LevelParser : MonoBehaviour
 				t.parent.gameObject.layer = 20;
 
 				t.parent.gameObject.AddComponent (typeof(Rigidbody));
-				t.parent.rigidbody.mass = 5;
+				t.parent.rigidbody.mass = 100;
 				t.parent.rigidbody.drag = 1;
 			
 				Destroy (t.gameObject);

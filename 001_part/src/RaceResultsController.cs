@@ -249,10 +249,10 @@ public class RaceResultsController : UIController {
 			else				//come from leaderboard
 			{
 				// Coming back from the leaderboard, the unlock sequence is not replayed, so
-				// buttons are enabled at once.
+				// buttons are enabled at once; the stored career total already holds this race.
 				_buttonLocked = false;
 				_raceTotalText.Text				= _raceTotal.ToString();
-				_currentTotalText.Text				= currentTotal.ToString();
+				_currentTotalText.Text				= _careerTotal.ToString();
 			}
 		}
 		else

@@ -30,8 +30,8 @@ public class Recorder : MonoBehaviour
 		}
 	
 		/// <summary>
-		/// The loop appends every non-empty slot to intData in slot order, so playback runs through
-		/// all stored laps back to back. Playback begins at index 0, and the first FixedUpdate step
+		/// intData is emptied, then every non-empty slot is appended to it in slot order, so playback
+		/// runs through all stored laps back to back. Playback begins at index 0, and the first FixedUpdate step
 		/// moves on to 1.
 		/// </summary>
 		void  startPlayback ()
@@ -40,6 +40,7 @@ public class Recorder : MonoBehaviour
 				isActive = true;
 				isRecording = false;
 				isReplaying = true;
+				intData.Clear ();
 				foreach (ArrayList ap in dataList) {
 						if (ap.Count > 0) {
 								CopyData (intData, ap);

@@ -302,9 +302,8 @@ public class TrackSelectionController : UIController
 		while(_isHidden){
 			_currentIndex = (--_currentIndex + TOTAL_TRACK)%TOTAL_TRACK;
 			_isHidden = _unlockManager.IsHidden(_unlockManager.NameToKey(strPrefix + (_currentIndex + 1) ));
-			// This exits once the index reaches 1 while still hidden, which can leave a hidden
-			// track selected.
-			if((_currentIndex-1) == 0){
+			// Track 1, at index 0, is never hidden, so the walk stops there at the latest.
+			if(_currentIndex == 0){
 				break;
 			}
 		}
@@ -346,9 +345,9 @@ public class TrackSelectionController : UIController
 	private void UpdateUI(){
 		
 		if(_currentMode == CONST.DRIFT_TYPE1){									
-			goldenCupText.text = CONST.GOLDEN_CUP_PTS.ToString() + " pts";			
-			silverCupText.text = CONST.SILVER_CUP_PTS.ToString() + " pts";			
-			bronzeCupText.text = CONST.BRONZE_CUP_PTS.ToString() + " pts";						
+			goldenCupText.Text = CONST.GOLDEN_CUP_PTS.ToString() + " pts";			
+			silverCupText.Text = CONST.SILVER_CUP_PTS.ToString() + " pts";			
+			bronzeCupText.Text = CONST.BRONZE_CUP_PTS.ToString() + " pts";						
 		}		
 	}
 	

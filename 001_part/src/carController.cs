@@ -680,12 +680,15 @@ public class carController : MonoBehaviour
             // control the car turning
             float steerAmount = horizontal * (mySpeed * 0.05f);  
 
-            // The steer amount only grows with speed up to 1. For example, at speed 20 with
-            // horizontal 1 it is 1.0; at speed 10 it is 0.5. There is no lower clamp, so full left
-            // tilt can reach -20 at 400 speed.
+            // The steer amount only grows with speed up to 1 either way. For example, at speed 20
+            // with horizontal 1 it is 1.0; at speed 10 it is 0.5.
             if (steerAmount > 1)
             {
                 steerAmount = 1;
+            }
+            if (steerAmount < -1)
+            {
+                steerAmount = -1;
             }
             // Steering is mirrored when reversing, so the tilt direction still matches the turn
             // the player sees.
@@ -791,7 +794,7 @@ public class carController : MonoBehaviour
             }
 
             // Normalize angle : Combines both Front and Rear drift angle for more consistency between different cars
-            int angle = (int)(myAngle > 90 ? myAngle % 90 : myAngle);
+            int angle = (int)(Mathf.Abs(myAngle) > 90 ? Mathf.Abs(myAngle) % 90 : Mathf.Abs(myAngle));
             if (angle > CONST.ANGLE_MIN)
             {
                 int angleInc = (int)(angle - CONST.ANGLE_MIN);
@@ -882,8 +885,9 @@ public class carController : MonoBehaviour
     private void ShowMessage(MessagePack newMsg)
     {
         // A new message replaces the current one only if its priority is at least as high and its
-        // text differs. Otherwise it is dropped.
-        if (currentMsg == null || ((int)newMsg.msgPriority >= (int)currentMsg.msgPriority && newMsg.msgToShow != currentMsg.msgToShow))
+        // text differs, or it is a combo, whose points are banked as it shows. Otherwise it is
+        // dropped.
+        if (currentMsg == null || ((int)newMsg.msgPriority >= (int)currentMsg.msgPriority && (newMsg.msgToShow != currentMsg.msgToShow || newMsg.msgKey == MessageKey.COMBO)))
         {
             HideCurrentMessage();
             currentMsg = newMsg;
@@ -976,14 +980,15 @@ public class carController : MonoBehaviour
     private void CalculateNonComboScore()
     {
         int score = driftCombo * driftScore;
-        // The non-combo score is banked only if it is above zero. The counters themselves are not
-        // reset here.
+        // The non-combo score is banked only if it is above zero, and then starts again from zero
+        // so that it is not banked twice.
         if (driftScore > 0)
         {
             recRef.stopRecording();
             hudController.CurrentScoreText.Text = "0";
             _gameController.TotalScore = _gameController.TotalScore + (driftScore * driftCombo);
             hudController.TotalScoreText.Text = _gameController.TotalScore.ToString();
+            driftScore = 0;
         }
 
     }

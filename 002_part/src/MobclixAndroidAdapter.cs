@@ -97,7 +97,7 @@ public class MobclixAndroidAdapter : MonoBehaviour
 				// The banner is hidden first so it does not stay over the full-screen ad.
 				MobclixAndroid.requestAndDisplayFullScreenAd();
 			} 
-			else if (adState == AdLoadingState.NotAds) 
+			else if (adState == AdLoadingState.AdNotLoaded) 
 			{
 				MobclixAndroid.resume();
 				MobclixAndroid.hideBanner(false);

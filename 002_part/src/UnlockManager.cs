@@ -159,7 +159,7 @@ public class UnlockManager : MonoBehaviour {
 		PlayerPrefs.SetInt(CONST.TRACK6 + "_1", 1);
 		PlayerPrefs.SetInt(CONST.TRACK7 + "_1", 1);
 		PlayerPrefs.SetInt(CONST.TRACK8 + "_1", 1);
-		PlayerPrefs.SetInt(CONST.KEY_APP_INSTALL, 0);
+		PlayerPrefs.SetInt(CONST.KEY_APP_INSTALL, 1);
 
 	}
 

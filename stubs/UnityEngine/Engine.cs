@@ -331,7 +331,7 @@ namespace UnityEngine
             toDestroy.Add(obj);
         }
 
-        static void DestroyNow(Object obj)
+        internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed)
             {

@@ -122,6 +122,11 @@ namespace UnityEngine
             Engine.Destroy(obj);
         }
 
+        public static void DestroyImmediate(Object obj)
+        {
+            Engine.DestroyNow(obj);
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? ((Component)target).gameObject;
