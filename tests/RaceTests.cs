@@ -150,6 +150,18 @@ public class RaceTests
 	}
 	
 	[Fact]
+	public void DriftsEarnTheStyleBonusAtNegativeAnglesToo()
+	{
+		using (Game game = Race())
+		{
+			game.Do("wait 6.3", "touch began 720 430", "wait 6.5", "tilt 0 -0.9 0", "wait 1.3");
+			Assert.Equal("style_bonus", Toggle("HUD_MESSAGES").StateName);
+			Assert.Equal("x3 MULTIPLIER", Text("TEXT_DRIFT"));
+			Assert.Equal("", game.Errors);
+		}
+	}
+	
+	[Fact]
 	public void TurningAgainstTheTrackShowsWrongWayAndDropsTheDrift()
 	{
 		using (Game game = Race())
@@ -292,6 +304,20 @@ public class RaceTests
 			Assert.DoesNotContain("Play Back Done", game.Output);
 			// The view is the main camera's again.
 			Assert.NotNull(Camera.main);
+		}
+	}
+	
+	[Fact]
+	public void ADriftCutShortByTheTimeIsNotReplayed()
+	{
+		using (Game game = Race(5f))
+		{
+			game.Do("wait 6.3", "touch began 720 430", "wait 6.5", "tilt 0 -0.9 0", "wait 1");
+			Assert.True(GameController.GetInstance().GetPlayer().driftScore > 0);
+			game.Do("wait 4");
+			Assert.Equal(GameState.GameReplay, State);
+			Assert.Contains("Total: 0", game.Output);
+			Assert.Contains("Play Back Done", game.Output);
 		}
 	}
 	
