@@ -30,9 +30,9 @@ public class Recorder : MonoBehaviour
 		}
 	
 		/// <summary>
-		/// intData is emptied, then every non-empty slot is appended to it in slot order, so playback
-		/// runs through all stored laps back to back. Playback begins at index 0, and the first FixedUpdate step
-		/// moves on to 1.
+		/// intData is emptied, then every non-empty slot is appended to it in slot order, so
+		/// playback runs through all stored laps back to back. Playback begins at index 0, and the
+		/// first FixedUpdate step moves on to 1.
 		/// </summary>
 		void  startPlayback ()
 		{
