@@ -133,7 +133,11 @@ public class RaceTests
 			Assert.Equal("x2 MULTIPLIER", Text("TEXT_DRIFT"));
 			Assert.True(int.Parse(Text("TEXT_CURRENT_SCORE")) > 0);
 			Assert.Equal(0, GameController.GetInstance().TotalScore);
-			game.Do("tilt 0 0 0", "wait 3.75");
+			// Past 45 degrees either way, the style bonus takes over.
+			game.Do("tilt 0 0 0", "wait 0.3");
+			Assert.Equal("style_bonus", messages.StateName);
+			Assert.Equal("x3 MULTIPLIER", Text("TEXT_DRIFT"));
+			game.Do("wait 3.45");
 			carController car = GameController.GetInstance().GetPlayer();
 			Assert.Equal("combo", messages.StateName);
 			Assert.False(messages.IsHidden());
@@ -145,18 +149,6 @@ public class RaceTests
 			// A combo of 1000 points or more has the crowd cheer.
 			Assert.True(car.bestCombo >= CONST.COMBO_SOUND_THES);
 			Assert.Contains("Playing: Audio/InGame/ingame_crowd01", game.Output);
-			Assert.Equal("", game.Errors);
-		}
-	}
-	
-	[Fact]
-	public void DriftsEarnTheStyleBonusAtNegativeAnglesToo()
-	{
-		using (Game game = Race())
-		{
-			game.Do("wait 6.3", "touch began 720 430", "wait 6.5", "tilt 0 -0.9 0", "wait 1.3");
-			Assert.Equal("style_bonus", Toggle("HUD_MESSAGES").StateName);
-			Assert.Equal("x3 MULTIPLIER", Text("TEXT_DRIFT"));
 			Assert.Equal("", game.Errors);
 		}
 	}
