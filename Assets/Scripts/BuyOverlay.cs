@@ -11,14 +11,14 @@ public class BuyOverlay : MonoBehaviour {
 	int Resolutionh= Screen.height;
 	
 	// A single width-based factor scales both axes, which keeps the overlay's aspect ratio.
-	float rectWidth = Screen.width/ CONST.BASE_WIDTH;
+	float widthScale = Screen.width/ CONST.BASE_WIDTH;
 	
 	GameObject buyOverlayGO;
 	buyOverlayGO = GameObject.Find ("BuyOverlayGO");
 
 	GUITexture buyGUI = buyOverlayGO.guiTexture;
 	// The y offset is added after scaling, so it stays unscaled.
-	buyGUI.pixelInset = new Rect(buyGUI.pixelInset.x * rectWidth, buyGUI.pixelInset.y * rectWidth + CONST.UI_Y_OFFSET, buyGUI.pixelInset.width * rectWidth, buyGUI.pixelInset.height*rectWidth);
+	buyGUI.pixelInset = new Rect(buyGUI.pixelInset.x * widthScale, buyGUI.pixelInset.y * widthScale + CONST.UI_Y_OFFSET, buyGUI.pixelInset.width * widthScale, buyGUI.pixelInset.height*widthScale);
 	
 	
 		

@@ -23,7 +23,7 @@ public class CrossFading : MonoBehaviour
     private float timeLeft;
     private int counter = 0;
     private int lastImageIndex = 0;
-    private Color c;
+    private Color baseColor;
     private float alpha;
 
     void Start()
@@ -31,11 +31,11 @@ public class CrossFading : MonoBehaviour
         imageCanvus1.texture = LoadTexture(1);
         imageCanvus2.texture = LoadTexture(2);
 
-        c = imageCanvus1.color;
-        imageCanvus1.color = new Color(c.r, c.g, c.b, 1f);
+        baseColor = imageCanvus1.color;
+        imageCanvus1.color = new Color(baseColor.r, baseColor.g, baseColor.b, 1f);
 
-        c = imageCanvus2.color;
-        imageCanvus2.color = new Color(c.r, c.g, c.b, 0f);
+        baseColor = imageCanvus2.color;
+        imageCanvus2.color = new Color(baseColor.r, baseColor.g, baseColor.b, 0f);
 
         // Images 1 and 2 are already loaded, so the next one to load is 3.
         lastImageIndex = 2;
@@ -95,13 +95,13 @@ public class CrossFading : MonoBehaviour
             alpha = Mathf.Clamp01(alpha);
             // The canvas fading out only goes from half alpha down to 0, while the one fading in
             // goes from 0 up to full.
-            canvus.color = new Color(c.r, c.g, c.b, alpha / 2f);
+            canvus.color = new Color(baseColor.r, baseColor.g, baseColor.b, alpha / 2f);
         }
         else
         {
             alpha = timeLeft / fadeDuration;
             alpha = Mathf.Clamp01(alpha);
-            canvus.color = new Color(c.r, c.g, c.b, 1 - alpha);
+            canvus.color = new Color(baseColor.r, baseColor.g, baseColor.b, 1 - alpha);
         }
     }
 

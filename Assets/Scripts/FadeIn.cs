@@ -10,7 +10,7 @@ public class FadeIn : MonoBehaviour
 
     UIButton canvus;
     float timeLeft;
-    Color c;
+    Color baseColor;
     float alpha;
 
     void Awake()
@@ -24,8 +24,8 @@ public class FadeIn : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        c = canvus.color;
-        canvus.SetColor(new Color(c.r, c.g, c.b, 0f));
+        baseColor = canvus.color;
+        canvus.SetColor(new Color(baseColor.r, baseColor.g, baseColor.b, 0f));
         // SendMessage also reaches any other component on this object that has a StartFading
         // method.
         SendMessage("StartFading");
@@ -33,7 +33,7 @@ public class FadeIn : MonoBehaviour
 
     void StartFading()
     {
-        c = canvus.color;
+        baseColor = canvus.color;
         doFading = true;
         timeLeft = fadeDuration;
     }
@@ -49,7 +49,7 @@ public class FadeIn : MonoBehaviour
                 // 0.75.
                 alpha = timeLeft / fadeDuration;
                 alpha = Mathf.Clamp01(alpha);
-                canvus.SetColor(new Color(c.r, c.g, c.b, 1f-alpha));
+                canvus.SetColor(new Color(baseColor.r, baseColor.g, baseColor.b, 1f-alpha));
             }
             else
             {

@@ -10,7 +10,7 @@ public class FadeOut : MonoBehaviour
 
     UIButton canvus;
     float timeLeft;
-    Color c;
+    Color baseColor;
     float alpha;
 
     void Awake()
@@ -23,15 +23,15 @@ public class FadeOut : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        c = canvus.color;
+        baseColor = canvus.color;
         // Alpha is set to 1 here, but Update then drives the overlay at half opacity and below.
-        canvus.SetColor(new Color(c.r, c.g, c.b, 1f));
+        canvus.SetColor(new Color(baseColor.r, baseColor.g, baseColor.b, 1f));
         SendMessage("StartFading");
     }
 
     void StartFading()
     {
-        c = canvus.color;
+        baseColor = canvus.color;
         doFading = true;
         timeLeft = fadeDuration;
     }
@@ -47,7 +47,7 @@ public class FadeOut : MonoBehaviour
                 alpha = Mathf.Clamp01(alpha);
                 // Halving caps the opacity at 0.5. For example, a timeLeft of 0.5 out of 1 gives
                 // 0.25.
-                canvus.SetColor(new Color(c.r, c.g, c.b, alpha / 2f));
+                canvus.SetColor(new Color(baseColor.r, baseColor.g, baseColor.b, alpha / 2f));
             }
             else
             {

@@ -470,9 +470,9 @@ public class HUDController : MonoBehaviour, DMC1UIManager
  	/// </summary>
  	public void UpdateAngleMeter(float ang)
  	{
- 		Transform transform = carAngleIndicator.transform;
- 		Quaternion quaternion = Quaternion.Euler(0,0,ang + 270.0f);
- 		transform.rotation = Quaternion.Slerp(transform.rotation, quaternion , Time.deltaTime  * 50.0f );
+ 		Transform indicatorTransform = carAngleIndicator.transform;
+ 		Quaternion targetRotation = Quaternion.Euler(0,0,ang + 270.0f);
+ 		indicatorTransform.rotation = Quaternion.Slerp(indicatorTransform.rotation, targetRotation , Time.deltaTime  * 50.0f );
  	}
 
 	

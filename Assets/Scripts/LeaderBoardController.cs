@@ -18,7 +18,7 @@ public class LeaderBoardController : UIController
     private UIStateToggleBtn pageCountText;
     private UIStateToggleBtn panelTitle;
     private UIStateToggleBtn panelType;
-    private int pageCount = 0;
+    private int currentPage = 0;
     private GameObject[] panelTextRows = new GameObject[5];
 
     private GUILayer guiLayer;
@@ -45,9 +45,9 @@ public class LeaderBoardController : UIController
     private string OTHERS_PREFAB     = "LADERBOARD_827";
 
     private System.Collections.ArrayList scoreList = new System.Collections.ArrayList();
-    private string basicURL1 = "http://www.scoreboard.example/scoreboard/viewscore.php";
-    private string basicURL2 = "http://www.scoreboard.example/scoreboard/view_careerscore.php";
-    private string basicURL3 = "http://www.scoreboard.example/scoreboard/viewcombo.php";
+    private string scoreURL = "http://www.scoreboard.example/scoreboard/viewscore.php";
+    private string careerScoreURL = "http://www.scoreboard.example/scoreboard/view_careerscore.php";
+    private string comboURL = "http://www.scoreboard.example/scoreboard/viewcombo.php";
     private static string hashKey = "HASH_KEY_PLACEHOLDER";
     private int totalPage = 3;
     private bool hasUpdateData = false;
@@ -94,9 +94,9 @@ public class LeaderBoardController : UIController
         _leaderBoardState = PlayerPrefs.GetInt(CONST.KEY_LEADER_BOARD_TYPE, 0);
         if (_leaderBoardState == 2)
         {
-            basicURL1 = "http://www.scoreboard.example/scoreboard_events/viewscore.php";
-            basicURL2 = "http://www.scoreboard.example/scoreboard_events/view_careerscore.php";
-            basicURL3 = "http://www.scoreboard.example/scoreboard_events/viewcombo.php";
+            scoreURL = "http://www.scoreboard.example/scoreboard_events/viewscore.php";
+            careerScoreURL = "http://www.scoreboard.example/scoreboard_events/view_careerscore.php";
+            comboURL = "http://www.scoreboard.example/scoreboard_events/viewcombo.php";
         }
     }
 
@@ -277,8 +277,8 @@ public class LeaderBoardController : UIController
         PlaySoundById(UISound.CHANGE_SELECTION_SOUND);
         if (hasUpdateData)
         {
-            pageCount = (pageCount + 1) % totalPage;
-            ShowScoreByPage(pageCount);
+            currentPage = (currentPage + 1) % totalPage;
+            ShowScoreByPage(currentPage);
         }
     }
 
@@ -287,8 +287,8 @@ public class LeaderBoardController : UIController
         PlaySoundById(UISound.CHANGE_SELECTION_SOUND);
         if (hasUpdateData)
         {
-            pageCount = (pageCount - 1 + totalPage) % totalPage;
-            ShowScoreByPage(pageCount);
+            currentPage = (currentPage - 1 + totalPage) % totalPage;
+            ShowScoreByPage(currentPage);
         }
     }
 
@@ -369,13 +369,13 @@ public class LeaderBoardController : UIController
     {
         print("row index : " + rowIndex);
         GameObject row = panelTextRows[rowIndex];
-        GameObject t1 = GameUtil.FindChildByName(row, "TEXT_NAME");
-        GameObject t2 = GameUtil.FindChildByName(row, "TEXT_ROW_INDEX");
-        GameObject t3 = GameUtil.FindChildByName(row, "TEXT_SCORE");
+        GameObject nameText = GameUtil.FindChildByName(row, "TEXT_NAME");
+        GameObject rankText = GameUtil.FindChildByName(row, "TEXT_ROW_INDEX");
+        GameObject scoreText = GameUtil.FindChildByName(row, "TEXT_SCORE");
 
-        t2.GetComponent<SpriteText>().Text = (pageCount * 5 + (rowIndex + 1)).ToString();
-        t1.GetComponent<SpriteText>().Text = nameStr;
-        t3.GetComponent<SpriteText>().Text = scoreStr;
+        rankText.GetComponent<SpriteText>().Text = (currentPage * 5 + (rowIndex + 1)).ToString();
+        nameText.GetComponent<SpriteText>().Text = nameStr;
+        scoreText.GetComponent<SpriteText>().Text = scoreStr;
     }
 
     void RestScoreBoard()
@@ -386,15 +386,15 @@ public class LeaderBoardController : UIController
     void ShowScoreByPage(int pageIndex)
     {
         ClearBoard();
-        pageCount = pageIndex;
+        currentPage = pageIndex;
         pageCountText.SetToggleState("page_" + (pageIndex + 1).ToString());
 
-        int startIndex = 5 * pageCount;
+        int startIndex = 5 * currentPage;
         int endIndex = startIndex + 5;
 
         endIndex = scoreList.Count < endIndex ? scoreList.Count : endIndex;
 
-        print("Page Count:" + pageCount + " StartIndex:" + startIndex + " EndIndex: " + endIndex + " Total Ele:" + scoreList.Count);
+        print("Page Count:" + currentPage + " StartIndex:" + startIndex + " EndIndex: " + endIndex + " Total Ele:" + scoreList.Count);
         for (Int32 i = startIndex; i < endIndex; i++)
         {
             ScoreInfo currInfo = (ScoreInfo)scoreList[i];
@@ -478,14 +478,14 @@ public class LeaderBoardController : UIController
             form.AddField("career_score", _careerScore.ToString());
             form.AddField("combo_score", _bestComboScore.ToString());
             form.AddField("hash", hash);
-            selectedURL = basicURL1;
+            selectedURL = scoreURL;
         }
         else if (currentIndex == 8)
         {
             form.AddField("uuid", iPhoneSettings.uniqueIdentifier);
             form.AddField("from", "iphone");
             form.AddField("level", _diffLevel);
-            selectedURL = basicURL2;
+            selectedURL = careerScoreURL;
         }
         else
         {
@@ -497,7 +497,7 @@ public class LeaderBoardController : UIController
             form.AddField("from", "iphone");
             form.AddField("combo_score", _score.ToString());
             form.AddField("hash", hash);
-            selectedURL = basicURL3;
+            selectedURL = comboURL;
         }
         
         print("Base URL: " + selectedURL);
@@ -521,8 +521,8 @@ public class LeaderBoardController : UIController
                 string[] codeLst = www.data.Split(";"[0]);
                 foreach (string code in codeLst)
                 {
-                    int i = code.IndexOf(',');
-                    if (code.Length > 0 && i != -1)
+                    int commaIndex = code.IndexOf(',');
+                    if (code.Length > 0 && commaIndex != -1)
                     {
                         string[] eleArray = code.Split(',');
 
@@ -533,7 +533,7 @@ public class LeaderBoardController : UIController
                     }
                 }
 
-                pageCount = 0;
+                currentPage = 0;
                 totalPage = 1;
                 if (scoreList.Count > 0)
                 {

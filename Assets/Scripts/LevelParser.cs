@@ -33,14 +33,14 @@ public class LevelParser : MonoBehaviour
 		
 				// Sorting by name puts intro, replay and lap points in scene-name order rather
 				// than discovery order.
-				ArrayList RPlist = GameController.GetInstance ().IntroPointList;
-				RPlist.Sort (new GameObjectSorter ());
+				ArrayList pointList = GameController.GetInstance ().IntroPointList;
+				pointList.Sort (new GameObjectSorter ());
 				
-				RPlist = GameController.GetInstance ().ReplayPointList;
-				RPlist.Sort (new GameObjectSorter ());
+				pointList = GameController.GetInstance ().ReplayPointList;
+				pointList.Sort (new GameObjectSorter ());
 		
-				RPlist = GameController.GetInstance ().LapPointList;	
-				RPlist.Sort (new GameObjectSorter ());
+				pointList = GameController.GetInstance ().LapPointList;	
+				pointList.Sort (new GameObjectSorter ());
 		}
 	
 		private void RemoveDynamic (Transform rootT, bool removeIt)
@@ -57,13 +57,13 @@ public class LevelParser : MonoBehaviour
 				// back to the first to close the loop. With one checkpoint it gets no next point;
 				// with none, indexing the first element throws.
 				CheckPoint[] Checkpoints = FindObjectsOfType (typeof(CheckPoint)) as CheckPoint[];
-				ArrayList nameList = new ArrayList (Checkpoints);
+				ArrayList checkpointList = new ArrayList (Checkpoints);
 			
-				nameList.Sort (new myMonsterSorter ());
+				checkpointList.Sort (new myMonsterSorter ());
 			
-				for (int i = 0; i < nameList.Count-1; i++) {
-						CheckPoint cpTemp = nameList [i] as CheckPoint;
-						CheckPoint nextCp = nameList [i+1] as CheckPoint;
+				for (int i = 0; i < checkpointList.Count-1; i++) {
+						CheckPoint cpTemp = checkpointList [i] as CheckPoint;
+						CheckPoint nextCp = checkpointList [i+1] as CheckPoint;
 						cpTemp.nextCheckPoint = nextCp;
 						// The track direction is the unit vector toward the next checkpoint, e.g.
 						// from (0,0,0) to (3,0,4) gives (0.6,0,0.8).
@@ -71,14 +71,14 @@ public class LevelParser : MonoBehaviour
 			
 				}
 		
-				if (nameList.Count > 1) {
-						CheckPoint cp = nameList [nameList.Count-1] as CheckPoint;
-						CheckPoint nCp = nameList [0] as CheckPoint;
+				if (checkpointList.Count > 1) {
+						CheckPoint cp = checkpointList [checkpointList.Count-1] as CheckPoint;
+						CheckPoint nCp = checkpointList [0] as CheckPoint;
 						cp.nextCheckPoint = nCp;	
 						cp.trackDirection = (nCp.transform.position - cp.transform.position).normalized;
 				}
 			
-				CheckPoint cpfirst = nameList [0] as CheckPoint;
+				CheckPoint cpfirst = checkpointList [0] as CheckPoint;
 				GameController.GetInstance ().lapGo = cpfirst.gameObject;
 		}
 

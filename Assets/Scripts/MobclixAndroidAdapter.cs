@@ -122,10 +122,10 @@ public class MobclixAndroidAdapter : MonoBehaviour
 
 	private bool isTablet()
 	{
-		int height = Screen.width;
-		int width = Screen.height;
+		int width = Screen.width;
+		int height = Screen.height;
 		
-		if((height >= 1000) || (width >= 1000))
+		if((width >= 1000) || (height >= 1000))
 		{
 			return true;
 		}

@@ -12,7 +12,7 @@ internal class RSA
 
     public static void SimpleParseASN1(string publicKey,ref byte[] modulus, ref byte[] exponent)
     {
-        byte[] Params1 = System.Convert.FromBase64String(publicKey);
+        byte[] keyBytes = System.Convert.FromBase64String(publicKey);
 
         // Looked up by name at run time; if the type is not found, asn is null and the next line
         // throws.
@@ -21,7 +21,7 @@ internal class RSA
         var value = asn.GetProperty("Value");
         var elementAt = asn.GetProperty("Item");
         
-        var pubKeyAsn = cons.Invoke(new object[] { Params1 });
+        var pubKeyAsn = cons.Invoke(new object[] { keyBytes });
         var pubKeyStringAsn = elementAt.GetValue(pubKeyAsn, new object[] { 1 });
         var pubKey = (byte[])value.GetValue(pubKeyStringAsn, null);
         

@@ -14,7 +14,7 @@ public class Recorder : MonoBehaviour
 		bool isActive = false;
 		int aPointer = 1;
 		int totalData = 0;
-		int totalSnapCount = 0;
+		int totalTakeCount = 0;
 		bool skiped = false;
 		snapShot snap;
 		
@@ -64,7 +64,7 @@ public class Recorder : MonoBehaviour
 		public void  startRecording ()
 		{	
 				// Recording is ignored after five stored takes.
-				if (totalSnapCount < 5) {
+				if (totalTakeCount < 5) {
 						intData.Clear ();
 						isActive = true;
 						isRecording = true;
@@ -95,7 +95,7 @@ public class Recorder : MonoBehaviour
 										}
 								}
 						}
-						totalSnapCount++;
+						totalTakeCount++;
 				}
 				isActive = true;
 				isRecording = false;

@@ -128,9 +128,9 @@ public class ShopController : UIController
 		// Swipe band limits are given at base height and rescaled here. If both Screen.height and
 		// CONST.BASE_HEIGHT are integers, this divides in whole numbers, so a 480 screen on a 320
 		// base gives 1, not 1.5.
-		float _aa = Screen.height/CONST.BASE_HEIGHT;
-		touchMinY = (int)(touchMinY * _aa);
-		touchMaxY = (int)(touchMaxY * _aa);					
+		float heightRatio = Screen.height/CONST.BASE_HEIGHT;
+		touchMinY = (int)(touchMinY * heightRatio);
+		touchMaxY = (int)(touchMaxY * heightRatio);					
 	}
 
 	public override void Update ()
@@ -243,13 +243,13 @@ public class ShopController : UIController
 	
 	public void OnBuyNow(){		
 		PlaySoundById(UISound.SELECT_SOUND);
-		StartPopupOne();
+		BuyCurrentBundle();
 	}
 	
 	/// <summary>
 	/// Index 0 buys the first bundle. Any other index buys the second.
 	/// </summary>
-	void StartPopupOne(){		
+	void BuyCurrentBundle(){		
 		if(currentIndex == 0){					
 			BuyPackage(0);									
 		}else{					

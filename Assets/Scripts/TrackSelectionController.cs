@@ -184,9 +184,9 @@ public class TrackSelectionController : UIController
 			PlayerPrefs.SetInt(CONST.KEY_UNLOCKED_TRACK, 0);
 		}
 		
-		float _aa = Screen.height/CONST.BASE_HEIGHT;
-		touchMinY = (int)(touchMinY * _aa);
-		touchMaxY = (int)(touchMaxY * _aa);
+		float heightRatio = Screen.height/CONST.BASE_HEIGHT;
+		touchMinY = (int)(touchMinY * heightRatio);
+		touchMaxY = (int)(touchMaxY * heightRatio);
 				
 		// Must run before the race can start, since OnRaceStart and OnBack rely on _isLocked.
 		SyncUnlockLock();
@@ -497,8 +497,8 @@ public class TrackSelectionController : UIController
 		}
 	}
 	
-	private bool IsBundleTrack(int carIndex){
-		if(carIndex == 5 || carIndex == 6 || carIndex == 7){
+	private bool IsBundleTrack(int trackIndex){
+		if(trackIndex == 5 || trackIndex == 6 || trackIndex == 7){
 			return true;
 		}
 		

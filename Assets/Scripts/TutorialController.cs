@@ -53,10 +53,10 @@ public class TutorialController : UIController {
 		// tutorial ends and leaves for the previous scene.
 		if(index > 5) {
 			PlaySoundById(UISound.SELECT_SOUND);
-			string cntProgress = PlayerPrefs.GetString(CONST.KEY_PREV_SCENE, CONST.OPTIONS);
+			string prevScene = PlayerPrefs.GetString(CONST.KEY_PREV_SCENE, CONST.OPTIONS);
 			// Returns to car selection only when that was the saved previous scene; any other
 			// value, or none saved, goes to options.
-			if(cntProgress == CONST.CAR_SELECTION) {
+			if(prevScene == CONST.CAR_SELECTION) {
 				StartCoroutine(LoadLevelByName(CONST.CAR_SELECTION));
 			} else {
 				StartCoroutine(LoadLevelByName(CONST.OPTIONS));

@@ -67,9 +67,9 @@ public class UpgradeController : UIController {
 		else {
 			// Leaves for the page stored in NEXT_PAGE and resets it to the main menu, so later
 			// screens default there.
-			string cntProgress = CONST.NEXT_PAGE;
+			string nextPage = CONST.NEXT_PAGE;
 			CONST.NEXT_PAGE = "mainMenu";
-			StartCoroutine(LoadLevelByName(cntProgress));
+			StartCoroutine(LoadLevelByName(nextPage));
 		}
 		
 	}
@@ -92,9 +92,9 @@ public class UpgradeController : UIController {
 			// Any answer other than OK leaves the screen without buying.
 			default:
 				PlaySoundById(UISound.SELECT_SOUND);
-				string cntProgress = CONST.NEXT_PAGE;
+				string nextPage = CONST.NEXT_PAGE;
 				CONST.NEXT_PAGE = "mainMenu";
-				StartCoroutine(LoadLevelByName(cntProgress));
+				StartCoroutine(LoadLevelByName(nextPage));
 			break;
 		}
 	}
@@ -104,9 +104,9 @@ public class UpgradeController : UIController {
 	/// </summary>
 	private void OnPopUpClose(PopUpResponse pType) {
 		PlaySoundById(UISound.SELECT_SOUND);
-		string cntProgress = CONST.NEXT_PAGE;
+		string nextPage = CONST.NEXT_PAGE;
 		CONST.NEXT_PAGE = "mainMenu";
-		StartCoroutine(LoadLevelByName(cntProgress));		
+		StartCoroutine(LoadLevelByName(nextPage));		
 	}
 	
 	

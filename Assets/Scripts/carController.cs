@@ -1113,9 +1113,9 @@ public class carController : MonoBehaviour
         }
     }
 
-    private void MarkLapCheckPoint(GameObject obj)
+    private void MarkLapCheckPoint(GameObject lapPoint)
     {
-        int index = _gameController.LapPointList.IndexOf(obj);
+        int index = _gameController.LapPointList.IndexOf(lapPoint);
         if (index > -1)
         {
             // Check if the sequence is right
@@ -1134,14 +1134,14 @@ public class carController : MonoBehaviour
                 _lapCheck[index] = true;
             }
 
-            print("Obj: " + obj.name + "Index: " + index + " state:" + _lapCheck[index]);
+            print("Obj: " + lapPoint.name + "Index: " + index + " state:" + _lapCheck[index]);
         }
     }
 
-    private bool IsLapComplete(GameObject obj)
+    private bool IsLapComplete(GameObject lapPoint)
     {
         bool res = true;
-        int index = _gameController.LapPointList.IndexOf(obj);
+        int index = _gameController.LapPointList.IndexOf(lapPoint);
         for (int i = 0; i < _gameController.LapPointList.Count; i++) {
             if (!_lapCheck[i])
             {
