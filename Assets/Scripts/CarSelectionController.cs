@@ -283,8 +283,7 @@ public class CarSelectionController : UIController
         for (int i = 0; i < _cars.Length; i++)
         {
             _cars[i].active = true;
-            Renderer car = _cars[i].renderer;
-            car.material.mainTexture = null;
+            _cars[i].renderer.material.mainTexture = null;
         }
     }
 
@@ -415,8 +414,7 @@ public class CarSelectionController : UIController
         {
             if (IsBundleCar(_currentIndex) == false)
             {
-                Renderer car = _cars[_currentIndex].renderer;
-                car.material.mainTexture = LoadTexture(GetCarTextureBasePath() + "locked");
+                _cars[_currentIndex].renderer.material.mainTexture = LoadTexture(GetCarTextureBasePath() + "locked");
             }
             else
             {
@@ -464,8 +462,7 @@ public class CarSelectionController : UIController
         {
             if (IsBundleCar(_currentIndex) == false)
             {
-                Renderer car = _cars[_currentIndex].renderer;
-                car.material.mainTexture = LoadTexture(GetCarTextureBasePath() + "locked");
+                _cars[_currentIndex].renderer.material.mainTexture = LoadTexture(GetCarTextureBasePath() + "locked");
             }
             else
             {
@@ -483,8 +480,7 @@ public class CarSelectionController : UIController
      **********************************************/
     private Texture LoadTexture(string fileName)
     {
-        Texture t = (Texture)Resources.Load(fileName, typeof(Texture));
-        return t;
+        return (Texture)Resources.Load(fileName, typeof(Texture));
     }
 
     /***********************************************
@@ -621,9 +617,8 @@ public class CarSelectionController : UIController
         // Saves the field values _currentIndex and _colorIndex, not the arguments, so callers must
         // set those fields before calling.
         PlayerPrefs.SetInt(CONST.KEY_LAST_SELECTED_COLOR + _currentIndex.ToString(), _colorIndex);
-        string str = GetCarTextureBasePath() + ((string)_carNames[carIndex]) + "/car_color_0" + colorIndex;
-        Renderer car = _cars[carIndex].renderer;
-        car.material.mainTexture = LoadTexture(str);
+        string texturePath = GetCarTextureBasePath() + ((string)_carNames[carIndex]) + "/car_color_0" + colorIndex;
+        _cars[carIndex].renderer.material.mainTexture = LoadTexture(texturePath);
     }
 
     private string GetCarTextureBasePath()

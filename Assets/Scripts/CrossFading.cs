@@ -107,9 +107,8 @@ public class CrossFading : MonoBehaviour
 
     private Texture LoadTexture(int imageIndex)
     {
-        string t_image = imagePathPrefix + imageNamePrefix + imageIndex;
-        Texture t = (Texture)Resources.Load(t_image, typeof(Texture));
-        return t;
+        string imagePath = imagePathPrefix + imageNamePrefix + imageIndex;
+        return (Texture)Resources.Load(imagePath, typeof(Texture));
     }
 
     private void StartFading()

@@ -490,15 +490,12 @@ public class HUDController : MonoBehaviour, DMC1UIManager
 	
 	private void rotateSprite(GameObject sprite , float rotator) 
 	{
-		Transform transform = sprite.transform;
-		
-		transform.rotation = Quaternion.Euler(0.0f,0.0f,rotator);
+		sprite.transform.rotation = Quaternion.Euler(0.0f,0.0f,rotator);
 
 	}
 	
 	private void positionSprite(GameObject sprite , Vector3 vPos) 
 	{
-		Transform transform = sprite.transform;
 		// The z of -5 keeps the marker in front of the map sprite.
 		sprite.transform.position = new Vector3(mapXOffSet + -vPos.x,mapYOffSet + -vPos.z ,-5);
 	}
@@ -588,39 +585,26 @@ public class HUDController : MonoBehaviour, DMC1UIManager
  		// unused pedal or throttle set stays hidden.
  		HideAll();
  	
- 		GameObject gameObject1 = GameUtil.FindChildByName(uiParentGO, "HUD_EBRAKE");
-		gameObject1.SendMessage("Hide", false);
-		GameObject gameObject2 = GameUtil.FindChildByName(uiParentGO, "HUD_PAUSE");
-		gameObject2.SendMessage("Hide", false);
-		GameObject gameObject3 = GameUtil.FindChildByName(uiParentGO, "HUD_CARANGLE_INDICATOR");
-		gameObject3.SendMessage("Hide", false);
-		GameObject gameObject4 = GameUtil.FindChildByName(uiParentGO, "HUD_CURRENT_SCORE");
-		gameObject4.SendMessage("Hide", false);
-		GameObject gameObject5 = GameUtil.FindChildByName(uiParentGO, "HUD_MINI_MAP");
-		gameObject5.SendMessage("Hide", false);
-		GameObject gameObject6 = GameUtil.FindChildByName(uiParentGO, "HUD_MINIMAP_POSITION_MARKER");
-		gameObject6.SendMessage("Hide", false);
-		GameObject gameObject7 = GameUtil.FindChildByName(uiParentGO, "HUD_SPEEDPANEL");
-		gameObject7.SendMessage("Hide", false);
-		GameObject gameObject8 = GameUtil.FindChildByName(uiParentGO, "HUD_TIMERPANEL");
-		gameObject8.SendMessage("Hide", false);
-		GameObject gameObject9 = GameUtil.FindChildByName(uiParentGO, "HUD_TOTAL_SCORE");
-		gameObject9.SendMessage("Hide", false);
+ 		GameUtil.FindChildByName(uiParentGO, "HUD_EBRAKE").SendMessage("Hide", false);
+		GameUtil.FindChildByName(uiParentGO, "HUD_PAUSE").SendMessage("Hide", false);
+		GameUtil.FindChildByName(uiParentGO, "HUD_CARANGLE_INDICATOR").SendMessage("Hide", false);
+		GameUtil.FindChildByName(uiParentGO, "HUD_CURRENT_SCORE").SendMessage("Hide", false);
+		GameUtil.FindChildByName(uiParentGO, "HUD_MINI_MAP").SendMessage("Hide", false);
+		GameUtil.FindChildByName(uiParentGO, "HUD_MINIMAP_POSITION_MARKER").SendMessage("Hide", false);
+		GameUtil.FindChildByName(uiParentGO, "HUD_SPEEDPANEL").SendMessage("Hide", false);
+		GameUtil.FindChildByName(uiParentGO, "HUD_TIMERPANEL").SendMessage("Hide", false);
+		GameUtil.FindChildByName(uiParentGO, "HUD_TOTAL_SCORE").SendMessage("Hide", false);
  
  		
  		if(gasType == 0)
  		{
- 			GameObject gameObject10 = GameUtil.FindChildByName(uiParentGO, "HUD_GASPEDAL");
-			gameObject10.SendMessage("Hide", false);
-			GameObject gameObject11 = GameUtil.FindChildByName(uiParentGO, "HUD_GASPEDAL_REVERSE_ARROW");
-			gameObject11.SendMessage("Hide", false);
+ 			GameUtil.FindChildByName(uiParentGO, "HUD_GASPEDAL").SendMessage("Hide", false);
+			GameUtil.FindChildByName(uiParentGO, "HUD_GASPEDAL_REVERSE_ARROW").SendMessage("Hide", false);
  		}
  		else
  		{
- 			GameObject gameObject10 = GameUtil.FindChildByName(uiParentGO, "HUD_THROTTLE");
-			gameObject10.SendMessage("Hide", false);
-			GameObject gameObject11 = GameUtil.FindChildByName(uiParentGO, "HUD_THROTTLE_REVERSE_ARROW");
-			gameObject11.SendMessage("Hide", false);
+ 			GameUtil.FindChildByName(uiParentGO, "HUD_THROTTLE").SendMessage("Hide", false);
+			GameUtil.FindChildByName(uiParentGO, "HUD_THROTTLE_REVERSE_ARROW").SendMessage("Hide", false);
  		}
  		
  		

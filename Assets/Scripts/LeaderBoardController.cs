@@ -130,13 +130,13 @@ public class LeaderBoardController : UIController
         btnList[3] = go.GetComponent<UIButton>();
         btnList[3].scriptWithMethodToInvoke = this;
         btnList[3].methodToInvoke = "OnPrevPage";
-        ((AutoSpriteControlBase)btnList[3]).touchScaleFactor = new Vector3(1.5f, 1.0f, 1.5f);
+        btnList[3].touchScaleFactor = new Vector3(1.5f, 1.0f, 1.5f);
         
         go = GameUtil.FindChildByName(buttonsGO, "BUTTON_MAIN_RIGHTARROW");
         btnList[4] = go.GetComponent<UIButton>();
         btnList[4].scriptWithMethodToInvoke = this;
         btnList[4].methodToInvoke = "OnNextPage";
-        ((AutoSpriteControlBase)btnList[4]).touchScaleFactor = new Vector3(1.5f, 1.0f, 1.5f);
+        btnList[4].touchScaleFactor = new Vector3(1.5f, 1.0f, 1.5f);
         // End of Main buttons/>
 
         // Panel stuff

@@ -194,8 +194,7 @@ public class PopUpManager : UIController
 	//load method for reading a texture from the resources
 	Texture LoadTexture(string fileName) {
 		string assetName = ASSETS_PATH + fileName;
-		Texture retTexture = Resources.Load(assetName, typeof(Texture)) as Texture;
-		return retTexture;
+		return Resources.Load(assetName, typeof(Texture)) as Texture;
 	}
 	//#### Events ####
 	

@@ -77,23 +77,23 @@ public class ShopController : UIController
 		uiButtons = GameUtil.FindChildByName(uiParentGO, "UI_BUTTONS");		
 		
 		tmpGO = GameUtil.FindChildByName(uiButtons, "BUTTON_LEFTARROW");		
-		btnList[0] = tmpGO.GetComponent<UIButton>() as UIButton;
+		btnList[0] = tmpGO.GetComponent<UIButton>();
 		btnList[0].scriptWithMethodToInvoke = this;
 		btnList[0].methodToInvoke = "OnBack";
 		
 		tmpGO = GameUtil.FindChildByName(uiButtons, "BUTTON_PURCHASE");		
-		btnList[1] = tmpGO.GetComponent<UIButton>() as UIButton;
+		btnList[1] = tmpGO.GetComponent<UIButton>();
 		btnList[1].scriptWithMethodToInvoke = this;
 		btnList[1].methodToInvoke = "OnBuyNow";
 		
 		tmpGO = GameUtil.FindChildByName(uiButtons, "BUTTON_MAIN_LEFTARROW");
-		btnList[2] = tmpGO.GetComponent<UIButton>() as UIButton;
+		btnList[2] = tmpGO.GetComponent<UIButton>();
 		btnList[2].scriptWithMethodToInvoke = this;
 		btnList[2].methodToInvoke = "OnChangeTrackLeft";
 		btnList[2].touchScaleFactor = new Vector3(1.5f,1,1.5f);
 		
 		tmpGO = GameUtil.FindChildByName(uiButtons, "BUTTON_MAIN_RIGHTARROW");
-		btnList[3] = tmpGO.GetComponent<UIButton>() as UIButton;
+		btnList[3] = tmpGO.GetComponent<UIButton>();
 		btnList[3].scriptWithMethodToInvoke = this;
 		btnList[3].methodToInvoke = "OnChangeTrackRight";
 		btnList[3].touchScaleFactor = new Vector3(1.5f,1,1.5f);		
@@ -235,10 +235,7 @@ public class ShopController : UIController
 		
 		string assetPath = ASSETS_PATH + fileName;
 		
-		Texture texture = (Texture)Resources.Load(assetPath, typeof(Texture));		
-		
-		
-		return texture;		
+		return (Texture)Resources.Load(assetPath, typeof(Texture));		
 	}  
 	
 	public void OnBuyNow(){		

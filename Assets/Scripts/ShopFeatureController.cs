@@ -71,10 +71,7 @@ public class ShopFeatureController : UIController
 		string assetPath = ASSETS_PATH + addOnPath + fileName;
 		print(assetPath);
 		
-		Texture texture = (Texture)Resources.Load(assetPath, typeof(Texture));		
-		
-		
-		return texture;		
+		return (Texture)Resources.Load(assetPath, typeof(Texture));		
 	}  
 	
 	#endregion	

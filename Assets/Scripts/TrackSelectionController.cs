@@ -103,28 +103,28 @@ public class TrackSelectionController : UIController
 		GameObject uiButtons = GameUtil.FindChildByName(uiParentGO, "UI_BUTTONS");		
 		
 		tmpGO = GameUtil.FindChildByName(uiButtons, "BUTTON_HIGHSCORES");		
-		btnList[0] = tmpGO.GetComponent<UIButton>() as UIButton;
+		btnList[0] = tmpGO.GetComponent<UIButton>();
 		btnList[0].scriptWithMethodToInvoke = this;
 		btnList[0].methodToInvoke = "OnBestScore";
 		
 		tmpGO = GameUtil.FindChildByName(uiButtons, "BUTTON_LEFTARROW");		
-		btnList[1] = tmpGO.GetComponent<UIButton>() as UIButton;
+		btnList[1] = tmpGO.GetComponent<UIButton>();
 		btnList[1].scriptWithMethodToInvoke = this;
 		btnList[1].methodToInvoke = "OnBack";
 		
 		tmpGO = GameUtil.FindChildByName(uiButtons, "BUTTON_RIGHTARROW");
-		btnList[2] = tmpGO.GetComponent<UIButton>() as UIButton;
+		btnList[2] = tmpGO.GetComponent<UIButton>();
 		btnList[2].scriptWithMethodToInvoke = this;
 		btnList[2].methodToInvoke = "OnRaceStart";
 		
 		tmpGO = GameUtil.FindChildByName(uiButtons, "BUTTON_MAIN_LEFTARROW");
-		btnList[3] = tmpGO.GetComponent<UIButton>() as UIButton;
+		btnList[3] = tmpGO.GetComponent<UIButton>();
 		btnList[3].scriptWithMethodToInvoke = this;
 		btnList[3].methodToInvoke = "OnChangeTrackLeft";
 		btnList[3].touchScaleFactor = new Vector3(1.5f,1,1.5f);
 		
 		tmpGO = GameUtil.FindChildByName(uiButtons, "BUTTON_MAIN_RIGHTARROW");
-		btnList[4] = tmpGO.GetComponent<UIButton>() as UIButton;
+		btnList[4] = tmpGO.GetComponent<UIButton>();
 		btnList[4].scriptWithMethodToInvoke = this;
 		btnList[4].methodToInvoke = "OnChangeTrackRight";
 		btnList[4].touchScaleFactor = new Vector3(1.5f,1,1.5f);
@@ -133,13 +133,13 @@ public class TrackSelectionController : UIController
 		cupsPanelGO = GameUtil.FindChildByName(uiParentGO, "UI_CUPS_PANEL");		
 		
 		tmpGO = GameUtil.FindChildByName(cupsPanelGO, "TEXT_GOLDEN_CUP");		
-		goldenCupText = tmpGO.GetComponent<SpriteText>() as SpriteText;
+		goldenCupText = tmpGO.GetComponent<SpriteText>();
 		
 		tmpGO = GameUtil.FindChildByName(cupsPanelGO, "TEXT_SILVER_CUP");		
-		silverCupText = tmpGO.GetComponent<SpriteText>() as SpriteText;
+		silverCupText = tmpGO.GetComponent<SpriteText>();
 		
 		tmpGO = GameUtil.FindChildByName(cupsPanelGO, "TEXT_BRONZE_CUP");		
-		bronzeCupText = tmpGO.GetComponent<SpriteText>() as SpriteText;			
+		bronzeCupText = tmpGO.GetComponent<SpriteText>();			
 		
 		tracksGO = GameUtil.FindChildByName(uiParentGO, "UI_TRACKS");		
 		tracksGO.BroadcastMessage("Hide", true);
@@ -357,10 +357,7 @@ public class TrackSelectionController : UIController
 		
 		string assetPath = ASSETS_PATH + fileName;
 		
-		Texture texture = (Texture)Resources.Load(assetPath, typeof(Texture));		
-		
-		
-		return texture;		
+		return (Texture)Resources.Load(assetPath, typeof(Texture));		
 	}  	
 
 	/// <summary>

@@ -68,8 +68,7 @@ namespace UnityEngine
                 {
                     if (request.IsFaulted)
                     {
-                        Exception e = request.Exception.GetBaseException();
-                        failure = e.Message;
+                        failure = request.Exception.GetBaseException().Message;
                     }
                     else
                     {
