@@ -413,7 +413,7 @@ public class LeaderBoardController : UIController
     void PullData()
     {
         // if we are local mode, dont trigger request.
-        if (_leaderBoardState == 1)
+        if (_leaderBoardState == (int)LeadervoardMeta.LeaderboardType.Local)
         {
             hasUpdateData = true;
             PopulateLoaclData();
@@ -679,7 +679,7 @@ public class LeaderBoardController : UIController
         print(pType.ToString());
         if (pType == PopUpResponse.PopUp_Yes)
         {
-            PlayerPrefs.SetInt(CONST.KEY_LEADER_BOARD_TYPE, 1);
+            PlayerPrefs.SetInt(CONST.KEY_LEADER_BOARD_TYPE, (int)LeadervoardMeta.LeaderboardType.Local);
             PopulateLoaclData();
         }
 

@@ -235,7 +235,7 @@ public class LevelParser : MonoBehaviour
 				camera.transform.position = pos;
 				camera.transform.rotation = rot;
 				camera.enabled = false;
-				camera.fieldOfView = PlayerPrefs.GetInt ("ReplayCamFov", 15);
+				camera.fieldOfView = PlayerPrefs.GetInt ("ReplayCamFov", CONST.REPLAY_CAM_FOV);
 			
 				if (t.parent.renderer) {
 						t.parent.renderer.enabled = false;

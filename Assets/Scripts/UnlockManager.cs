@@ -166,12 +166,12 @@ public class UnlockManager : MonoBehaviour {
 	private void SyncForFreshCareer()
 	{
 		PlayerPrefs.SetInt(CONST.KEY_APP_INSTALL, 1);
-		PlayerPrefs.SetInt(CONST.KEY_CAMERA_LEVEL, 1);
-		PlayerPrefs.SetInt(CONST.KEY_DIFFICULTY_LEVEL, 1);
+		PlayerPrefs.SetInt(CONST.KEY_CAMERA_LEVEL, (int)CONST.CamLevels.NORMAL);
+		PlayerPrefs.SetInt(CONST.KEY_DIFFICULTY_LEVEL, (int)DifficultyLevel.Normal);
 		PlayerPrefs.SetInt(CONST.KEY_MUSIC_LIBRARY_USE, 0);
-		PlayerPrefs.SetInt(CONST.KEY_LEADER_BOARD_TYPE, 0);
-		PlayerPrefs.SetInt(CONST.KEY_GAS_SOURCE, 1);
-		PlayerPrefs.SetInt(CONST.KEY_CROWD_SOUND_STATE, 1);
+		PlayerPrefs.SetInt(CONST.KEY_LEADER_BOARD_TYPE, (int)LeadervoardMeta.LeaderboardType.Online);
+		PlayerPrefs.SetInt(CONST.KEY_GAS_SOURCE, (int)CarConfig.GasType.Throttle);
+		PlayerPrefs.SetInt(CONST.KEY_CROWD_SOUND_STATE, (int)CrowdBehaviour.CrowdSoundState.ENABLED);
 		PlayerPrefs.SetInt(CONST.KEY_CAMERA_STABILIZER_STATE, 1);
 		
 		PlayerPrefs.SetFloat(CONST.KEY_SFX_VOLUME_LEVEL, 5);

@@ -20,7 +20,7 @@ public class logosCopyrightVideo : MonoBehaviour
 			Debug.Log("Removed all old data!");
 		}		
 		// Leaderboard type is reset to 0 on every launch.
-		PlayerPrefs.SetInt(CONST.KEY_LEADER_BOARD_TYPE, 0);
+		PlayerPrefs.SetInt(CONST.KEY_LEADER_BOARD_TYPE, (int)LeadervoardMeta.LeaderboardType.Online);
 		int currRunCount = PlayerPrefs.GetInt(CONST.KEY_APP_RUN_COUNT, 0);
 		PlayerPrefs.SetInt(CONST.KEY_APP_RUN_COUNT, currRunCount + 1);		
 		CONST.APP_RUN_COUNT = currRunCount + 1;
